@@ -1,0 +1,52 @@
+using System.Web;
+using Newtonsoft.Json;
+using System.Collections;
+using System.Web.Script.Serialization;
+
+
+
+namespace so
+{
+    public class 门诊信息
+    {
+        /// <summary>
+        /// 新增
+        /// </summary>
+        /// <param name="postdate"></param>
+        /// <returns></returns>
+        public static string 新增(Hashtable postdate)
+        {
+            return m.post(m.toParam(postdate), "门诊信息/新增");
+        }
+
+        /// <summary>
+        /// 修改
+        /// </summary>
+        /// <param name="postdate"></param>
+        /// <returns></returns>
+        public static string 修改(Hashtable postdate)
+        {
+            return m.post(m.toParam(postdate), "门诊信息/修改");
+        }
+
+        /// <summary>
+        /// 删除
+        /// </summary>
+        /// <param name="postdate"></param>
+        /// <returns></returns>
+        public static string 删除(Hashtable postdate)
+        {
+            return m.post(m.toParam(postdate), "门诊信息/删除");
+        }
+
+        /// <summary>
+        /// 取值
+        /// </summary>
+        /// <param name="postdate"></param>
+        /// <returns></returns>
+        public static string 获取(Hashtable postdate)
+        {
+            return m.post(m.toParam(postdate), "门诊信息/取值");
+        }
+    }
+}

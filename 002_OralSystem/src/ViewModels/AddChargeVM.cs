@@ -1,0 +1,11 @@
+namespace OralSystem.ViewModels
+{
+    public class AddChargeVM : WorkspaceViewModel
+    {
+        public AddChargeVM()
+        {
+        }
+
+
+    }
+}

@@ -1,0 +1,11 @@
+namespace OralSystem.ViewModels
+{
+    public class DiseaseInfoVM : WorkspaceViewModel
+    {
+        public DiseaseInfoVM()
+        {
+
+        }
+
+    }
+}

@@ -1,0 +1,11 @@
+namespace OralSystem.ViewModels
+{
+    public class G01VM : WorkspaceViewModel
+    {
+        public G01VM()
+        {
+            
+        }
+
+    }
+}

@@ -1,0 +1,11 @@
+namespace OralSystem.ViewModels
+{
+    public class G06VM : WorkspaceViewModel
+    {
+        public G06VM()
+        {
+            
+        }
+
+    }
+}

@@ -1,0 +1,12 @@
+using GalaSoft.MvvmLight;
+using GalaSoft.MvvmLight.Command;
+
+namespace OralSystem.ViewModels
+{
+    class H03VM
+    {
+        public H03VM()
+        { }
+
+    }
+}

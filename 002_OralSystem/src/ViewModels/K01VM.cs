@@ -1,0 +1,8 @@
+namespace OralSystem.ViewModels
+{
+    public class K01VM : WorkspaceViewModel
+    {
+        public K01VM()
+        { }
+    }
+}

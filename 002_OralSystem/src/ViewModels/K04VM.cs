@@ -1,0 +1,13 @@
+using MVVM;
+using MVVM.Commands;
+using MVVM.Interfaces;
+
+namespace OralSystem.ViewModels
+{
+    public class K04VM : WorkspaceViewModel
+    {
+        public K04VM()
+        { }
+
+    }
+}

@@ -1,0 +1,10 @@
+namespace OralSystem.ViewModels
+{
+    public class T01VM:WorkspaceViewModel
+    {
+        public T01VM()
+        {
+
+        }
+    }
+}

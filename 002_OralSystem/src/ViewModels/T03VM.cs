@@ -1,0 +1,11 @@
+namespace OralSystem.ViewModels
+{
+    public class T03VM:WorkspaceViewModel
+    {
+        public T03VM()
+        {
+
+        }
+
+    }
+}

@@ -1,0 +1,11 @@
+namespace OralSystem.ViewModels
+{
+    public class T04VM:WorkspaceViewModel
+    {
+        public T04VM()
+        {
+
+        }
+
+    }
+}

@@ -1,0 +1,11 @@
+namespace OralSystem.ViewModels
+{
+   public class T06VM:WorkspaceViewModel
+    {
+       public T06VM()
+       {
+
+       }
+
+    }
+}

@@ -1,0 +1,11 @@
+namespace OralSystem.ViewModels
+{
+    public class T07VM : WorkspaceViewModel
+    {
+        public T07VM()
+        {
+
+        }
+
+    }
+}

@@ -1,0 +1,11 @@
+namespace OralSystem.ViewModels
+{
+    public class T08VM:WorkspaceViewModel
+    {
+        public T08VM()
+        {
+
+        }
+
+    }
+}

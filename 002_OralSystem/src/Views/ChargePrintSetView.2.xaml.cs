@@ -1,0 +1,18 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace OralSystem.Views
+{
+    /// <summary>
+    /// ChargePrintSetView.xaml 的交互逻辑
+    /// </summary>
+    public partial class ChargePrintSetView : Window
+    {
+        public ChargePrintSetView()
+        {
+            InitializeComponent();
+        }
+
+      
+    }
+}

@@ -1,0 +1,27 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Interop;
+using System.Security.Cryptography;
+using System.Runtime.Serialization.Json;
+using System.Windows.Media.Animation;
+using Newtonsoft.Json.Linq; //dll
+using Newtonsoft.Json;
+using GalaSoft.MvvmLight.Messaging;
+using OralSystem.ViewModels;
+using OralSystem.Models;
+using MVVM.Interfaces;
+using MVVM;
+
+namespace OralSystem.Views
+{
+    /// <summary>
+    /// T04.xaml 的交互逻辑
+    /// </summary>
+    public partial class T04 : UserControl
+    {
+        public T04()
+        {
+            InitializeComponent();
+        }
+    }
+}

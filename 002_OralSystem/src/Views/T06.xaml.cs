@@ -1,0 +1,24 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Interop;
+using System.Security.Cryptography;
+using System.Runtime.Serialization.Json;
+using System.Windows.Media.Animation;
+using Newtonsoft.Json.Linq; //dll
+using Newtonsoft.Json;
+using GalaSoft.MvvmLight.Messaging;
+using OralSystem.ViewModels;
+using OralSystem.Models;
+namespace OralSystem.Views
+{
+    /// <summary>
+    /// T06.xaml 的交互逻辑
+    /// </summary>
+    public partial class T06 : UserControl
+    {
+        public T06()
+        {
+            InitializeComponent();
+        }
+    }
+}
