@@ -8,10 +8,10 @@ using System.Windows.Automation;
 using System.Windows.Controls;
 
 /// <summary>
-/// Static helpers for WPF controls, date strings and message dialogs. The class is abstract and
+/// Static helpers for WPF controls, date strings and message dialogs. The class is static and
 /// holds only static members.
 /// </summary>
-public abstract class b
+public static class b
 {
     public static string a(CheckBox ck)
     {
@@ -105,7 +105,7 @@ public abstract class b
 
     }
 
-    public static void a(TextBox ck, object ss)
+    public static void a(this TextBox ck, object ss)
     {
         if (ss == null)
         {
@@ -470,7 +470,7 @@ public abstract class b
         }
     }
 
-    public static void a(ComboBox dr, object ss)
+    public static void a(this ComboBox dr, object ss)
     {
         if (ss != null)
         {
@@ -514,7 +514,7 @@ public abstract class b
         }
     }
 
-    public static void a(ComboBox dr, DataTable ddt)
+    public static void a(this ComboBox dr, DataTable ddt)
     {
         // With one column, column 0 becomes the text and no Tag is set. With two columns, column 0
         // is the Tag and column 1 the text. Other column counts add no items. When there are rows
@@ -823,7 +823,7 @@ public abstract class b
         }
     }
 
-    public static bool ts(string ss)
+    public static bool ts(this string ss)
     {
         if (tsk == null)
         {

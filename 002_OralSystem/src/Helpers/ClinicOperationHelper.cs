@@ -120,7 +120,7 @@ namespace OralSystem.Helpers
         /// <param name="startTime"></param>
         /// <param name="endTime"></param>
         /// <returns></returns>
-        public static ObservableCollection<ClinicOperationModel> GetPatientCountList(DateTime? startTime, DateTime? endTime,bool? isFirstVisit)
+        public static ObservableCollection<ClinicOperationModel> GetPatientCountList(DateTime? startTime, DateTime? endTime,bool? isFirstVisit = null)
         {
             // Same pre-filled period list as the income/expense series, so periods with no visits
             // stay at zero.

@@ -10,7 +10,7 @@ namespace OralSystem.Helpers
         /// Returns an empty list when the request or parsing fails. Rows parsed before a failure
         /// are kept.
         /// </summary>
-        public static ObservableCollection<PatientStatisticsModel> GetPatientInfoList(DateTime? startTime, DateTime? endTime)
+        public static ObservableCollection<PatientStatisticsModel> GetPatientInfoList(DateTime? startTime = null, DateTime? endTime = null)
         {
             var DataList = new ObservableCollection<PatientStatisticsModel>();
             try

@@ -14,7 +14,7 @@ namespace OralSystem.Helpers
         /// </summary>
         /// <param name="goodsName"></param>
         /// <returns></returns>
-        public static ObservableCollection<CurrentInventoryModel> GetDataListFromDB(string goodsName, string goodsType, DateTime? periodOfValidate, bool EnableZero)
+        public static ObservableCollection<CurrentInventoryModel> GetDataListFromDB(string goodsName = null, string goodsType = null, DateTime? periodOfValidate = null, bool EnableZero = false)
         {
 
             var DataList = new ObservableCollection<CurrentInventoryModel>();

@@ -1,6 +1,6 @@
 namespace OralSystem.Helpers
 {
-    public class DoubleHelper
+    public static class DoubleHelper
     {
         /// <summary>
         /// Null, empty or unparsable input gives 0. The decimal separator follows the current
@@ -22,7 +22,7 @@ namespace OralSystem.Helpers
             return ret;
         }
 
-        public static double ChangeObjToDouble(object obj)
+        public static double ChangeObjToDouble(this object obj)
         {
             if (obj != null)
             {

@@ -21,7 +21,7 @@ namespace OralSystem.Helpers
         /// Returns an empty list, with no prompt, when the user holds neither of the two listed
         /// permissions, so callers cannot tell a denial from an empty result.
         /// </summary>
-        public static ObservableCollection<ExpendModel> QueryDataList_info(DateTime? startTime, DateTime? endTime,string cashierID)
+        public static ObservableCollection<ExpendModel> QueryDataList_info(DateTime? startTime, DateTime? endTime,string cashierID = null)
         {
             ObservableCollection<ExpendModel> resList = new ObservableCollection<ExpendModel>();
             if (!AuthorityHelper.ValidateAuthorityNoPrompt("查看支出信息")
@@ -181,12 +181,12 @@ namespace OralSystem.Helpers
         /// 查询支出类别
         /// </summary>
         /// <returns></returns>
-        public static ObservableCollection<ExpendTypeModel> QueryDataList_expendType(bool? isQuery)
+        public static ObservableCollection<ExpendTypeModel> QueryDataList_expendType(bool? isQuery = null)
         {
             ObservableCollection<ExpendTypeModel> resList = new ObservableCollection<ExpendTypeModel>();
             // Category rows come back as BaseTypeModel and are copied into ExpendTypeModel with
             // IsChanged cleared; isQuery is passed through unchanged.
-            List<BaseTypeModel> patientTypeList = BaseConfigHelper.GetDataListFromDB_BaseType2("Expend/Query_expendType", isQuery);
+            var patientTypeList = BaseConfigHelper.GetDataListFromDB_BaseType2("Expend/Query_expendType", isQuery);
             foreach (BaseTypeModel patientType in patientTypeList)
             {
                 resList.Add(new ExpendTypeModel()

@@ -1,4 +1,3 @@
-using AutoUpdater.Core;
 using OralSystem.Models;
 using so;
 using System;

@@ -1,6 +1,5 @@
 using GalaSoft.MvvmLight.Messaging;
 using Newtonsoft.Json.Linq;
-using OralSystem.Data;
 using OralSystem.Models;
 using OralSystem.ViewModels;
 using System;

@@ -11,7 +11,7 @@ namespace OralSystem.Helpers
     /// </summary>
     internal class ReservationHelper
     {
-        public static ObservableCollection<Reservation_Model> GetDataListFromDB(DateTime? startTime, DateTime? endTime, string doctorID, string eventName)
+        public static ObservableCollection<Reservation_Model> GetDataListFromDB(DateTime? startTime, DateTime? endTime, string doctorID = null, string eventName = null)
         {
             ObservableCollection<Reservation_Model> regMdlLst = new ObservableCollection<Reservation_Model>();
             try

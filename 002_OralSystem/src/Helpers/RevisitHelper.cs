@@ -1,7 +1,5 @@
-using OralSystem.Attribute;
 using OralSystem.Models;
-using OralSystem.so;
-using OralSystem.Views.PatientCard;
+using so;
 using System;
 using System.Collections;
 using System.Collections.ObjectModel;

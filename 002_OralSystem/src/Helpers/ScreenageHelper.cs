@@ -1,6 +1,5 @@
-using OralSystem.Caches;
 using OralSystem.Models;
-using OralSystem.so;
+using so;
 using System;
 using System.Collections;
 using System.Collections.ObjectModel;

@@ -1,8 +1,5 @@
-using OralSystem.Attribute;
-using OralSystem.Controls.MsgBox;
 using OralSystem.Models;
-using OralSystem.so;
-using OralSystem.Views.PatientCard;
+using so;
 using System;
 using System.Collections;
 using System.Collections.ObjectModel;

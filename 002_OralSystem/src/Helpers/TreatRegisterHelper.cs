@@ -106,7 +106,7 @@ namespace OralSystem.Helpers
         /// <param name="startTime"></param>
         /// <param name="endTime"></param>
         /// <returns></returns>
-        public static ObservableCollection<TreatmentInfoModel> Get_TreatmentInfo(DateTime? startTime,DateTime? endTime,string docId)
+        public static ObservableCollection<TreatmentInfoModel> Get_TreatmentInfo(DateTime? startTime,DateTime? endTime,string docId = null)
         {
             ObservableCollection<TreatmentInfoModel> resList = new ObservableCollection<TreatmentInfoModel>();
             try

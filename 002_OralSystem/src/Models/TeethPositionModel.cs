@@ -1,6 +1,5 @@
 using GalaSoft.MvvmLight;
 using OralSystem.Helpers;
-using OralSystem.Models.DataModels;
 
 namespace OralSystem.Models
 {

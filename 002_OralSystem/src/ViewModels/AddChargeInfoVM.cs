@@ -184,8 +184,8 @@ namespace OralSystem.ViewModels
 
         void InitEmployee()
         {
-            CashierList = EmployeeHelper.GetCashierList();
-            DoctorList = EmployeeHelper.GetDoctorList();  //所有医生
+            CashierList = EmployeeHelper.GetCashierList(false, false);
+            DoctorList = EmployeeHelper.GetDoctorList(false, false);  //所有医生
         }
         #endregion
 

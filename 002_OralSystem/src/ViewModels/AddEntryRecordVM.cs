@@ -11,7 +11,6 @@ using GalaSoft.MvvmLight.Messaging;
 
 using OralSystem.Helpers;
 using OralSystem.Models;
-using OralSystem.UserControls;
 using MVVM.ViewBaseHelper;
 
 namespace OralSystem.ViewModels

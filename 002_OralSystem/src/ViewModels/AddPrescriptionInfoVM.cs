@@ -1,7 +1,6 @@
 using GalaSoft.MvvmLight.Messaging;
 using MVVM;
 using MVVM.Commands;
-using MVVM.ViewBase;
 using OralSystem.Helpers;
 using OralSystem.Models;
 using OralSystem.Views;

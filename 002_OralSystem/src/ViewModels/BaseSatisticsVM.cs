@@ -1,5 +1,4 @@
 using GalaSoft.MvvmLight;
-using OralSystem.Log;
 using OralSystem.Models;
 using System;
 using System.Collections.ObjectModel;

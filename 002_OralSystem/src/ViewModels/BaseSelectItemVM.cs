@@ -1,8 +1,5 @@
 using GalaSoft.MvvmLight.Command;
 using OralSystem.Helpers;
-using OralSystem.Models.ChargeSystem;
-using OralSystem.UserControlLibrary.SearchPatientUCLib;
-using OralSystem.ViewModels.SearchPatientVMLib;
 using System;
 using System.Windows;
 using OralSystem.Models;

@@ -1,9 +1,7 @@
 using System.Collections.ObjectModel;
 using GalaSoft.MvvmLight;
 using System.Windows.Input;
-using MVVM;
 using System.Windows;
-using MVVM.MessageBoxHelper;
 using OralSystem.Models;
 using MVVM.ViewBaseHelper;
 using GalaSoft.MvvmLight.Messaging;

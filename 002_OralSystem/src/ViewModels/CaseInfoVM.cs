@@ -1,9 +1,7 @@
 using OralSystem.Helpers;
 using OralSystem.Models;
-using OralSystem.Helpers.RegisterHelpers;
 using System.Windows;
 using GalaSoft.MvvmLight.Messaging;
-using OralSystem.ViewModels.MainWindowVMLib;
 
 namespace OralSystem.ViewModels
 {

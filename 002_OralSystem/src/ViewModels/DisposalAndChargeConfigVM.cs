@@ -7,7 +7,6 @@ using GalaSoft.MvvmLight;
 using OralSystem.Helpers;
 using System.Windows;
 using System.Windows.Input;
-using OralSystem.Views.Setting;
 using MVVM;
 using MVVM.Commands;
 using GalaSoft.MvvmLight.Messaging;

@@ -5,7 +5,6 @@ using MVVM;
 using MVVM.Commands;
 using OralSystem.Helpers;
 using OralSystem.Models;
-using OralSystemLibrary;
 using System;
 using System.Collections.ObjectModel;
 using System.Windows;

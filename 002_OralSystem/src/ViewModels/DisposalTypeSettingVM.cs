@@ -52,7 +52,7 @@ namespace OralSystem.ViewModels
                             {
                                 // Other views listening for this message reload their type lists;
                                 // it is sent only when every row saved.
-                                Messenger.Default.Send(null, AppMessageHelper.DisposalRecordMessageTypes.DisposalTypeUpdated);
+                                Messenger.Default.Send<object>(null, AppMessageHelper.DisposalRecordMessageTypes.DisposalTypeUpdated);
                                 MessageBox.Show("保存成功");
                                 p.Close();
                             }

@@ -1,6 +1,5 @@
 using OralSystem.Models;
 using OralSystem.Helpers;
-using OralSystem.UserControls;
 
 namespace OralSystem.ViewModels
 {

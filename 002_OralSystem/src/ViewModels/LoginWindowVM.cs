@@ -1,5 +1,4 @@
 using GalaSoft.MvvmLight;
-using OralSystem.Log;
 
 namespace OralSystem.ViewModels
 {

@@ -6,7 +6,6 @@ using GalaSoft.MvvmLight.Messaging;
 
 using OralSystem.Helpers;
 using OralSystem.Models;
-using OralSystem.UserControls;
 
 using OralSystem.ViewModels;
 

@@ -1,12 +1,7 @@
-using ComponentArt.Data;
-using ComponentArt.Win.DataVisualization.Charting;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
 using OralSystem.Helpers;
-using OralSystem.Helpers.RegisterHelpers;
 using OralSystem.Models;
-using OralSystem.UserControlLibrary;
-using OralSystem.UserControlLibrary.PatientChargeUCLib;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;

@@ -3,7 +3,6 @@ using System.Windows.Input;
 using GalaSoft.MvvmLight;
 using OralSystem.Models;
 using GalaSoft.MvvmLight.Command;
-using OralSystem.DAL;
 using System.Windows.Media.Imaging;
 using GalaSoft.MvvmLight.Messaging;
 using OralSystem.Helpers;

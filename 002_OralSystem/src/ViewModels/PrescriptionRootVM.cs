@@ -1,6 +1,5 @@
 using GalaSoft.MvvmLight.Messaging;
 using MVVM.Commands;
-using MVVM.ViewBase;
 using OralSystem.Helpers;
 using OralSystem.Models;
 using System.Collections.ObjectModel;

@@ -1,7 +1,6 @@
 using MVVM.Commands;
 using OralSystem.Helpers;
 using GalaSoft.MvvmLight.Messaging;
-using MVVM.ViewBase;
 
 namespace OralSystem.ViewModels
 {

@@ -1,7 +1,6 @@
 using System.Windows.Input;
 using GalaSoft.MvvmLight.Messaging;
 using MVVM.Commands;
-using MVVM.ViewBase;
 using OralSystem.Helpers;
 using OralSystem.Models;
 using System.Collections.ObjectModel;

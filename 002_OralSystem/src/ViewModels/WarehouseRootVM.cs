@@ -5,7 +5,6 @@ using GalaSoft.MvvmLight.Command;
 
 using OralSystem.Models;
 using OralSystem.Helpers;
-using OralSystem.UserControls;
 using System.Windows;
 
 namespace OralSystem.ViewModels

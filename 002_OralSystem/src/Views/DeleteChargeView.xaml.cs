@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using MVVM;
-using MVVM.ViewBase;
 using OralSystem.ViewModels;
 namespace OralSystem.Views
 {

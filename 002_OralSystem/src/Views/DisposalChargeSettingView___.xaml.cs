@@ -1,6 +1,5 @@
 using OralSystem.Models;
 using OralSystem.Helpers;
-using OralSystem.Services;
 using System.Windows;
 using MVVM.ViewBaseHelper;
 using System.Printing;

@@ -1,4 +1,3 @@
-using OralSystem.dao;
 using OralSystem.ViewModels;
 using System;
 using System.Collections;

@@ -1,4 +1,3 @@
-using ComponentArt.Win.DataVisualization;
 using System.Windows;
 using System.Windows.Controls;
 using GalaSoft.MvvmLight.Messaging;

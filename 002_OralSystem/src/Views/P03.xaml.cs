@@ -1,11 +1,9 @@
-using PR;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using System.Timers;
 using Newtonsoft.Json.Linq; //dll
 using Newtonsoft.Json;
-using KyParse;
 
 using OralSystem.Models;
 using OralSystem.ViewModels;

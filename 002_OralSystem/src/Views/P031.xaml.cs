@@ -7,7 +7,6 @@ using System.Runtime.Serialization.Json;
 using System.Windows.Media.Animation;
 using Newtonsoft.Json.Linq; //dll
 using Newtonsoft.Json;
-using PR;
 using OralSystem.ViewModels;
 namespace OralSystem.Views
 {

@@ -1,7 +1,6 @@
 using MVVM.ViewBaseHelper;
 using OralSystem.Helpers;
 using OralSystem.Models;
-using OralSystem.Servers.SqliteDbContext;
 using OralSystem.ViewModels;
 using System;
 using System.Security.Cryptography;
