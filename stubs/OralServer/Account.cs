@@ -148,6 +148,22 @@ create table if not exists 登录令牌 (Token text primary key, 诊所 integer,
                 r.Clinic, r["角色名称"]));
         }
 
+        /// <summary>
+        /// The employees of the clinic whose 姓名 contains the posted one ("" = all).
+        /// </summary>
+        [Action("Employee/GetInfosDT")]
+        public static object GetEmployees(Req r)
+        {
+            return Reply.Table(r.Db.Query("select ID, 姓名, 年龄, 性别, 联系电话, 电子邮箱, QQ号, 职位, 账号, 密码, 权限角色 from 员工 where 隶属诊所 = ? and 姓名 like ? order by ID",
+                r.Clinic, "%" + r["姓名"] + "%"));
+        }
+
+        [Action("Hospital/GetInfo")]
+        public static object GetHospital(Req r)
+        {
+            return Reply.Table(r.Db.Query("select * from 诊所 where 门诊编号 = ?", r.Clinic));
+        }
+
         private static object SignIn(Req r, bool mandatory)
         {
             DataTable rows = r.Db.Query("select * from 员工 where 账号 = ? and 密码 = ?", r["账号"], r["密码"]);

@@ -22,6 +22,7 @@ namespace OralSystem.Tests
             Assert.Equal("院长", EmployeeHelper.CurrentEmployee.Position);
             Assert.True(EmployeeHelper.CurrentEmployee.AuthorityList.Count >= 100);
             Assert.True(AuthorityHelper.ValidateAuthorityNoPrompt("配置权限管理"));
+            Assert.Equal("测试诊所", HospitalHelper.GetInfoFromDB().Name);
         }
 
         [Fact]
