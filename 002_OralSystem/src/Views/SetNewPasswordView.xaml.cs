@@ -51,7 +51,7 @@ namespace OralSystem.Views
                             EmployeeModel em = this.DataContext as EmployeeModel;
                             if (em != null)
                             {
-                                em.PassWord = EncryptedHelper.GetMD5(em.PassWord);
+                                em.PassWord = EncryptedHelper.GetMD5(passwordTB_reg.Password);
 
                                 if (EmployeeHelper.SetNewPassword(em))
                                 {
