@@ -17,7 +17,7 @@ namespace OralSystem.Helpers
         /// </summary>
         /// <param name="id"></param>
         /// <returns></returns>
-        public static bool Delete(string id)
+        public static bool Delete(string id, string patientID)
         {
             bool flag = false;
             try
@@ -26,9 +26,8 @@ namespace OralSystem.Helpers
                 // skipping this would send keys left over from an earlier call.
                 RequestHelper.InitParamList();
                 RequestHelper.AddParamToList("Token", RequestHelper.Token);
-                // Delete is scoped to the current patient as well as the revisit ID, so it acts on
-                // the patient currently selected, not on one chosen by the caller.
-                RequestHelper.AddParamToList("患者ID", PatientHelper.GetCurrentPatientID_string().ToString());
+                // Delete is scoped to the revisit's own patient as well as the revisit ID.
+                RequestHelper.AddParamToList("患者ID", patientID);
                 RequestHelper.AddParamToList("回访ID", id);
                 string result = ReqAndResHelper.Request(RequestHelper.ChangeParamListToHashtable(), "Revisit/Delete");
                 Hashtable table = JsonHelper.StringToHashtable(result);

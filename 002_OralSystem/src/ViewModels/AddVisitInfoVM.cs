@@ -41,13 +41,13 @@ namespace OralSystem.ViewModels
 
         private void InitData()
         {
-            // Which executors appear depends on the outsourced-work permissions. If the user has
+            // Which executors appear depends on the revisit permissions. If the user has
             // neither, the unfiltered list from the base class stays.
-            if (AuthorityHelper.ValidateAuthorityNoPrompt("新增所有医生的外加工信息"))
+            if (AuthorityHelper.ValidateAuthorityNoPrompt("新增所有人员的回访信息"))
             {
                 RevisitExecutorList = Helpers.EmployeeHelper.GetRevisitExecutorList(false, false);
             }
-            else if (AuthorityHelper.ValidateAuthorityNoPrompt("新增指定医生的外加工信息"))
+            else if (AuthorityHelper.ValidateAuthorityNoPrompt("新增指定人员的回访信息"))
             {
                 RevisitExecutorList = Helpers.EmployeeHelper.GetRevisitExecutorList(false, true);
             }

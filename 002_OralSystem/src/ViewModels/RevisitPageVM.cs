@@ -1,3 +1,4 @@
+using GalaSoft.MvvmLight.Messaging;
 using System.Collections.ObjectModel;
 using OralSystem.Models;
 using MVVM.ViewBaseHelper;
@@ -40,6 +41,12 @@ namespace OralSystem.ViewModels
         {
             InitDataSource();
             QueryCommandCallback(null);
+        }
+
+        public override void SetMessage()
+        {
+            Messenger.Default.Register<object>(this, AppMessageHelper.RevisitMessageTypes.InsertOrUpdateCompleted, p => QueryCommandCallback(null));
+            Messenger.Default.Register<object>(this, AppMessageHelper.RevisitMessageTypes.DeleteCompleted, p => QueryCommandCallback(null));
         }
 
         private void InitDataSource()
