@@ -68,9 +68,13 @@ namespace OralSystem.Views
                     {
                         // Only the first row found for this encode is used.
                         CurrentTeethPositionModel = currentTeethPositionModels[0];
+                        PositionState = ChangeTeethPositionModelToHashtable(CurrentTeethPositionModel);
                     }
-
-                    PositionState = ChangeTeethPositionModelToHashtable(CurrentTeethPositionModel);
+                    else
+                    {
+                        // No row under this encode: saving inserts a new one.
+                        _encode = "";
+                    }
                 }
             }
         }
@@ -125,7 +129,7 @@ namespace OralSystem.Views
 
         /// <summary>
         /// Each character of a quadrant string is one tooth, e.g. LeftTop_P "13" gives p_left_top_1
-        /// and p_left_top_3, both "0". A repeated character makes Hashtable.Add throw.
+        /// and p_left_top_3, both "0"; a repeated character is kept once.
         /// </summary>
         private Hashtable ChangeTeethPositionModelToHashtable(TeethPositionModel data)
         {
@@ -134,56 +138,56 @@ namespace OralSystem.Views
             {
                 foreach (char item in data.LeftTop_P.ToCharArray())
                 {
-                    hashtable.Add("p_left_top_" + item, "0");
+                    hashtable["p_left_top_" + item] = "0";
                 }
             }
             if (!string.IsNullOrEmpty(data.LeftDown_P))
             {
                 foreach (char item in data.LeftDown_P.ToCharArray())
                 {
-                    hashtable.Add("p_left_bottom_" + item, "0");
+                    hashtable["p_left_bottom_" + item] = "0";
                 }
             }
             if (!string.IsNullOrEmpty(data.RightTop_P))
             {
                 foreach (char item in data.RightTop_P.ToCharArray())
                 {
-                    hashtable.Add("p_right_top_" + item, "0");
+                    hashtable["p_right_top_" + item] = "0";
                 }
             }
             if (!string.IsNullOrEmpty(data.RightDown_P))
             {
                 foreach (char item in data.RightDown_P.ToCharArray())
                 {
-                    hashtable.Add("p_right_bottom_" + item, "0");
+                    hashtable["p_right_bottom_" + item] = "0";
                 }
             }
             if (!string.IsNullOrEmpty(data.LeftTop_B))
             {
                 foreach (char item in data.LeftTop_B.ToCharArray())
                 {
-                    hashtable.Add("b_left_top_" + item, "0");
+                    hashtable["b_left_top_" + item] = "0";
                 }
             }
             if (!string.IsNullOrEmpty(data.LeftDown_B))
             {
                 foreach (char item in data.LeftDown_B.ToCharArray())
                 {
-                    hashtable.Add("b_left_bottom_" + item, "0");
+                    hashtable["b_left_bottom_" + item] = "0";
                 }
             }
             if (!string.IsNullOrEmpty(data.RightTop_B))
             {
                 foreach (char item in data.RightTop_B.ToCharArray())
                 {
-                    hashtable.Add("b_right_top_" + item, "0");
+                    hashtable["b_right_top_" + item] = "0";
                 }
             }
             if (!string.IsNullOrEmpty(data.RightDown_B))
             {
                 foreach (char item in data.RightDown_B.ToCharArray())
                 {
-                    hashtable.Add("b_right_bottom_" + item, "0");
+                    hashtable["b_right_bottom_" + item] = "0";
                 }
             }
             return hashtable;
