@@ -59,8 +59,8 @@ public class w
     public static void 参数设置(ComboBox sl, string ss)
     {
         a();
-        ws("", Token);
-        ws("", ss);
+        ws("Token", Token);
+        ws("类别", ss);
         string s1 = so.设置参数.下拉(wr());
         Hashtable h1s = 转ht(s1);
         if (h1s["a"].ToString() == "1")
