@@ -105,6 +105,10 @@ namespace OralServer
         private void Handle(HttpListenerContext context)
         {
             string path = Uri.UnescapeDataString(context.Request.Url.AbsolutePath).TrimStart('/');
+            if (Screenage.Raw(this, context, path))
+            {
+                return;
+            }
             string body;
             using (StreamReader reader = new StreamReader(context.Request.InputStream, Encoding.ASCII))
             {

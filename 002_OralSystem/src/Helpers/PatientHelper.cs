@@ -195,7 +195,7 @@ namespace OralSystem.Helpers
                 #region 判断权限
                 // With the view-all permission the doctor filter is null. Otherwise the logged-in
                 // employee's id is used. If no employee is logged in, the filter also stays null.
-                if (AuthorityHelper.ValidateAuthority("查看所有患者信息") == true)
+                if (AuthorityHelper.ValidateAuthorityNoPrompt("查看所有患者信息") == true)
                 {
                     doctorId = null;
                 }
@@ -484,13 +484,13 @@ namespace OralSystem.Helpers
             try
             {
                 #region 头像设置
-                // Only avatar entries with the highest ScreenageEncode are taken. If several share
-                // that value, the last one wins. With no entries, the loop never runs and the
+                // The avatar with the highest (numeric) ScreenageEncode is taken. With no entries the
                 // default image is used.
                 var images = ScreenageHelper.GetDataListFromDB_Detail("头像");
-                foreach (var item in images.Where(p => p.ScreenageEncode == images.Max(d => d.ScreenageEncode)))
+                var newest = images.OrderBy(d => Convert.ToDouble(d.ScreenageEncode)).LastOrDefault();
+                if (newest != null)
                 {
-                    path = item.ImagePath;
+                    path = newest.ImagePath;
                 }
 
                 // The default avatar path applies whenever no entry has a non-empty ImagePath.

@@ -23,9 +23,9 @@ namespace OralSystem.Helpers
         {
             try
             {
-                // With no current treatment nothing is uploaded, yet the method still returns
+                // With no current patient nothing is uploaded, yet the method still returns
                 // true.
-                if (PatientHelper.CurrentTreatInfo != null)
+                if (!PatientHelper.IsCurrentPatientNull())
                 {
                     StringBuilder builder = new StringBuilder();
 
@@ -44,13 +44,17 @@ namespace OralSystem.Helpers
                     // arrive later through the completed event.
                     client.UploadFileAsync(new Uri(builder.ToString()), uploadFilePath);
                     // The handler is attached after the upload has started; a finished upload
-                    // shows a message box only on error.
+                    // shows a message box on error and has the image lists reload otherwise.
                     client.UploadFileCompleted += (sender, e) =>
                     {
                         if (e.Error != null)
                         {
                             //失败
                             System.Windows.MessageBox.Show("图片上传失败，请检查网络！");
+                        }
+                        else
+                        {
+                            GalaSoft.MvvmLight.Messaging.Messenger.Default.Send<object>(null, AppMessageHelper.ScreenageMessageTypes.Init);
                         }
                     };
                 }

@@ -111,11 +111,11 @@ namespace OralSystem.Helpers
             ObservableCollection<TreatmentInfoModel> resList = new ObservableCollection<TreatmentInfoModel>();
             try
             {
-                // When no doctor is given and the user lacks the "view all patients" permission,
+                // When no doctor is given and the user lacks the "view all visits" permission,
                 // the results are limited to the current employee's own records.
                 if (docId == null)
                 {
-                    if (!AuthorityHelper.ValidateAuthority("查看所有患者信息", null) && EmployeeHelper.CurrentEmployee != null)
+                    if (!AuthorityHelper.ValidateAuthority("查看所有就诊登记信息", null) && EmployeeHelper.CurrentEmployee != null)
                     {
                         docId = EmployeeHelper.CurrentEmployee.ID.ToString();
                     }

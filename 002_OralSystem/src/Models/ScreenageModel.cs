@@ -5,7 +5,7 @@ namespace OralSystem.Models
     /// <summary>
     /// 影像记录Model类
     /// </summary>
-    class ScreenageModel : CustomModelBase
+    public class ScreenageModel : CustomModelBase
     {
         private string _screenageEncode;
         /// <summary>

@@ -99,14 +99,14 @@ namespace OralSystem.ViewModels
                     }
                     else
                     {
-                        // On restore, the selection is the treatment's patient instance, not the
-                        // tree item. Matching by PatientNum marks the tree item as able to run
-                        // actions.
+                        // On restore, the tree item of the treatment's patient (matched by PatientNum)
+                        // is selected and marked as able to run actions.
                         SelectedPatient = PatientHelper.CurrentTreatInfo.Patient;
                         foreach (PatientModel item in treeViewData.PatientList)
                         {
                             if (SelectedPatient.BaseInfo != null && item.BaseInfo.PatientNum == SelectedPatient.BaseInfo.PatientNum)
                             {
+                                SelectedPatient = item;
                                 item.CanExcute = true;
                             }
                         }

@@ -138,11 +138,12 @@ namespace OralSystem.ViewModels
         /// </summary>
         private void SetMessage()
         {
-            // Changing patient elsewhere updates the patient shown in the main window header.
+            // Changing patient or visit elsewhere updates the patient shown in the main window header.
             Messenger.Default.Register<object>(this, AppMessageHelper.PatientMessageTypes.ChangePatient, p =>
             {
                 CurrentPatient = PatientHelper.CurrentTreatInfo;
             });
+            Messenger.Default.Register<object>(this, AppMessageHelper.TreatmentInfoMessageTypes.SelectChangeed, p => CurrentPatient = PatientHelper.CurrentTreatInfo);
         }
 
         #endregion

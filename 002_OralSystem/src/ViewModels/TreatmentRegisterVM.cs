@@ -47,6 +47,8 @@ namespace OralSystem.ViewModels
                 // Also written to PatientHelper so other views share the same current treatment;
                 // null clears it.
                 this._selectedTreatmentInfo = value;
+                // Remembered so that a reload reselects this visit (0: none, the first one is taken).
+                this.LastTreatmentInfoID = value == null ? 0 : value.ID;
                 // 赋值
                 PatientHelper.CurrentTreatInfo = this._selectedTreatmentInfo;
                 if (_selectedTreatmentInfo != null)
@@ -64,7 +66,7 @@ namespace OralSystem.ViewModels
         }
 
         /// <summary>
-        /// 上一次选中的案例Num
+        /// 当前选中的就诊ID
         /// </summary>
         public int LastTreatmentInfoID { get; set; }
 
@@ -170,19 +172,12 @@ namespace OralSystem.ViewModels
                     {
                         if (p is TreatmentInfoModel)
                         {
-                            if (this.SelectedTreatmentInfo != null)
-                            {
-                                // Remembers the ID before switching, so a reload can reselect this
-                                // record.
-                                this.LastTreatmentInfoID = this.SelectedTreatmentInfo.ID;
-                            }
                             this.SelectedTreatmentInfo = p as TreatmentInfoModel;
                         }
                         else
                         {
                             // Clicking a group header clears the selection and the remembered ID.
                             this.SelectedTreatmentInfo = null;
-                            this.LastTreatmentInfoID = 0;
                         }
                     });
                 return this.treeView_SelectedItemChanged_all;
@@ -282,12 +277,8 @@ namespace OralSystem.ViewModels
         {
             try
             {
-                // 首先通过最近选中的Num来设置
-                if (LastTreatmentInfoID != 0)
-                {
-                    // 处理一些病例信息不在集合中而造成的错误
-                    this.SelectedTreatmentInfo = FindTreatmentInfoByID(this.LastTreatmentInfoID);
-                }
+                // 首先通过最近选中的ID来设置 (a visit no longer listed, e.g. deleted, is not kept)
+                this.SelectedTreatmentInfo = FindTreatmentInfoByID(this.LastTreatmentInfoID);
                 // 如果之前选中的信息不存在，就取第一条
                 if (this.SelectedTreatmentInfo == null)
                 {
