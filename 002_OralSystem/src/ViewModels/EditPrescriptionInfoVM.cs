@@ -4,6 +4,7 @@ using MVVM.ViewBaseHelper;
 using OralSystem.Helpers;
 using OralSystem.Models;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 
@@ -24,13 +25,28 @@ namespace OralSystem.ViewModels
 
         //当前处方药品详细信息表集合
         private ObservableCollection<PrescriptionDetailModel> medicineModellList_add = new ObservableCollection<PrescriptionDetailModel>();
+        /// <summary>
+        /// The loaded lines are taken over by the catalogue rows of the same medicine (selected,
+        /// with the line's count), so that AddCommand and DeleteSelectionCommand, which work on
+        /// the catalogue rows, keep and remove them.
+        /// </summary>
         public ObservableCollection<PrescriptionDetailModel> MedicineModellList_add
         {
             get { return medicineModellList_add; }
             set
             {
-                medicineModellList_add = value;
-
+                medicineModellList_add = new ObservableCollection<PrescriptionDetailModel>();
+                foreach (var line in value)
+                {
+                    var row = MedicineModellList.FirstOrDefault(m => m.Medicine.MedicineEncode == line.Medicine.MedicineEncode);
+                    if (row != null)
+                    {
+                        row.Medicine.IsSelected = true;
+                        row.MedicineCount = line.MedicineCount;
+                        row.PrescriptionState = line.PrescriptionState;
+                    }
+                    medicineModellList_add.Add(row ?? line);
+                }
             }
         }
 

@@ -17,6 +17,8 @@ namespace OralSystem.Views
         public PrescriptionInfo()
         {
             InitializeComponent();
+            MVVM.ViewBaseHelper.UIVisualService.Register("AddPrescriptionInfoView", typeof(AddPrescriptionInfoView));
+            MVVM.ViewBaseHelper.UIVisualService.Register("EditPrescriptionInfoView", typeof(EditPrescriptionInfoView));
         }
     }
 }
