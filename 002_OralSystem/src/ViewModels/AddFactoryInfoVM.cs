@@ -175,32 +175,32 @@ namespace OralSystem.ViewModels
                         // The header is inserted before any detail row, because each detail needs
                         // the returned code to link to its order.
                         string factoryEncode = FactoryHelper.InsertDataToDB_Info(CurrentInfoModel);
+                        if (string.IsNullOrEmpty(factoryEncode))
+                        {
+                            AppPromptHelper.PromptSaveFailed();
+                            return;
+                        }
 
+                        bool saved = true;
                         foreach (FactoryDetailModel detailInfo in DetaillList)
                         {
                             if (!string.IsNullOrEmpty(detailInfo.Content))
                             {
                                 detailInfo.FactoryEncode = factoryEncode;
-
-                                // The success prompt, InsertCompleted message and window close run
-                                // inside the loop, once per saved item. Items after the first
-                                // close the window again.
-                                if (FactoryHelper.InsertDataToDB_Detail(detailInfo))
-                                {
-                                    //保存成功
-                                    AppPromptHelper.PromptSaveSuccessfully();
-
-                                    // FactoryRootVM listens for this message and reloads its order
-                                    // list.
-                                    Messenger.Default.Send<object>(null, AppMessageHelper.FactoryMessageTypes.InsertCompleted);
-                                    (obj as Window).Close();
-                                }
-                                else
-                                {
-                                    //保存失败
-                                    AppPromptHelper.PromptSaveFailed();
-                                }
+                                saved &= FactoryHelper.InsertDataToDB_Detail(detailInfo);
                             }
+                        }
+
+                        // FactoryRootVM listens for this message and reloads its order list.
+                        Messenger.Default.Send<object>(null, AppMessageHelper.FactoryMessageTypes.InsertCompleted);
+                        if (saved)
+                        {
+                            AppPromptHelper.PromptSaveSuccessfully();
+                            (obj as Window).Close();
+                        }
+                        else
+                        {
+                            AppPromptHelper.PromptSaveFailed();
                         }
                     }
                     else

@@ -112,26 +112,25 @@ namespace OralSystem.ViewModels
                     var result = FactoryHelper.DeleteDataFromDB_detail(CurrentInfoModel.FactoryEncode);
                     if (result)
                     {
+                        bool saved = result1;
                         foreach (var item in DetaillList)
                         {
                             // Lines with no content are dropped instead of saved.
                             if (!string.IsNullOrEmpty(item.Content))
                             {
                                 item.FactoryEncode = CurrentInfoModel.FactoryEncode;
-                                if (FactoryHelper.InsertDataToDB_Detail(item))
-                                {
-                                    // This runs once per inserted line, so several lines give
-                                    // repeated prompts and messages and try to close the window
-                                    // more than once.
-                                    AppPromptHelper.PromptSaveSuccessfully();
-                                    Messenger.Default.Send<object>(null, AppMessageHelper.FactoryMessageTypes.InsertCompleted);
-                                    (obj as Window).Close();
-                                }
-                                else
-                                {
-                                    AppPromptHelper.PromptSaveFailed();
-                                }
+                                saved &= FactoryHelper.InsertDataToDB_Detail(item);
                             }
+                        }
+                        Messenger.Default.Send<object>(null, AppMessageHelper.FactoryMessageTypes.UpdateCompleted);
+                        if (saved)
+                        {
+                            AppPromptHelper.PromptSaveSuccessfully();
+                            (obj as Window).Close();
+                        }
+                        else
+                        {
+                            AppPromptHelper.PromptSaveFailed();
                         }
                     }
                 }

@@ -147,9 +147,9 @@ namespace OralSystem.ViewModels
                             // Edits a copy so that changes made in a cancelled dialog do not show
                             // in the list; the list is refreshed through UpdateCompleted instead.
                             FactoryInfoModel temp = (FactoryInfoModel)ReflectHelper.Copy(p);
-                            // An order with no doctor cannot be checked against the per-doctor
-                            // permission, so it cannot be opened for editing.
-                            if (temp.Doctor != null)
+                            // Nothing selected, or an order with no doctor (it cannot be checked
+                            // against the per-doctor permission): nothing to edit.
+                            if (temp != null && temp.Doctor != null)
                             {
                                 if (AuthorityHelper.ValidateAllOrSpecified("修改所有的外加工信息", "修改指定医生的外加工信息", temp.Doctor.ID.ToString()))
                                 {
