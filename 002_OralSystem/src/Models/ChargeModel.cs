@@ -226,8 +226,7 @@ namespace OralSystem.Models
         }
 
         /// <summary>
-        /// Only this class's setter triggers a recompute. Later changes to the Expense of the same
-        /// instance are not picked up until something else recalculates.
+        /// A change of the deduction's Expense recomputes FinallyShouldPay as assigning it does.
         /// </summary>
         private PreChargeModel _usePrecharge;
         /// <summary>
@@ -238,12 +237,19 @@ namespace OralSystem.Models
             get { return _usePrecharge; }
             set
             {
+                if (_usePrecharge != null) _usePrecharge.PropertyChanged -= UsePrecharge_PropertyChanged;
                 _usePrecharge = value;
+                if (_usePrecharge != null) _usePrecharge.PropertyChanged += UsePrecharge_PropertyChanged;
                  // Assigning a non-null precharge is what enables FinallyShouldPay to be computed
                  // at all.
                  SetFinallyShouldPay();
                 RaisePropertyChanged("UsePrecharge");
             }
+        }
+
+        private void UsePrecharge_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == "Expense") SetFinallyShouldPay();
         }
 
         private double _useSocialSecurity;

@@ -61,6 +61,11 @@ namespace OralSystem.ViewModels
                 selectChargeModel = value;
                 if (selectChargeModel != null)
                 {
+                    // In edit mode the charge's own deduction is available again.
+                    if (IsEdit && selectChargeModel.UsePrecharge != null)
+                    {
+                        FinallyRechargeBalance += selectChargeModel.UsePrecharge.Expense;
+                    }
                     // Copying the charge's prepayment here keeps UsePrecharge and
                     // SelectChargeModel.UsePrecharge pointing at the same object; the UsePrecharge
                     // setter writes it back.
@@ -334,6 +339,7 @@ namespace OralSystem.ViewModels
             {
                 // A prepayment row is written only for a positive deduction, and its new ID is
                 // stored on the deduction.
+                SelectChargeModel.UsePrecharge.Registrant = SelectChargeModel.Cashier;
                 SelectChargeModel.UsePrecharge.PreChargeID = PreChargeHelper.Insert(SelectChargeModel.UsePrecharge);
             }
         }

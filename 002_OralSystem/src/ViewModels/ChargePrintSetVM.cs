@@ -29,7 +29,7 @@ namespace OralSystem.ViewModels
             set
             {
                 _selectModel = value;
-                RaisePropertyChanged("SelectChargeModel");
+                RaisePropertyChanged("SelectModel");
             }
         }
 

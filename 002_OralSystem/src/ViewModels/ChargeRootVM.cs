@@ -88,9 +88,9 @@ namespace OralSystem.ViewModels
             TotalDiscountMoney = 0;
             if(temp.Count>0)
             {
-                // Rows are ordered by the bill time string, which is a text comparison, so the
-                // order is chronological only if the string format sorts that way.
-                foreach (ChargeModel model in temp.OrderBy(p=>p.BillTimeStr))
+                // Rows are ordered by the charge time string (yyyy-MM-dd HH:mm:ss), which sorts
+                // chronologically as text.
+                foreach (ChargeModel model in temp.OrderBy(p=>p.ChargeTimeStr))
                 {
                     // Assigns the property to itself, presumably to run any logic in its setter;
                     // removing it could change what the row shows.

@@ -51,7 +51,9 @@ namespace OralSystem.ViewModels
                         List<bool> iscompleted = new List<bool>();
                         foreach (ChargeTypeConfigModel model in InfoList)
                         {
-                            // Each row is written whether or not it changed.
+                            // Each row is written whether or not it changed, except the
+                            // "默认类型" placeholder that the helper appends (ID 0).
+                            if (model.TypeID == 0 && model.TypeName == "默认类型") continue;
                             iscompleted.Add(ChargeConfigHelper.UpdateOrInsert_type(model));
                         }
 
@@ -98,10 +100,12 @@ namespace OralSystem.ViewModels
                         ChargeTypeConfigModel temp = p as ChargeTypeConfigModel;
                         if (temp != null)
                         {
-                            // Deletes from the database at once without confirmation and without
-                            // waiting for Save.
-                            ChargeConfigHelper.DeleteDataFromDB_type(temp);
-                            InfoList.Remove(temp);
+                            // Deletes from the database at once (after the helper's confirmation)
+                            // without waiting for Save.
+                            if (ChargeConfigHelper.DeleteDataFromDB_type(temp))
+                            {
+                                InfoList.Remove(temp);
+                            }
                         }
                     });
                 }

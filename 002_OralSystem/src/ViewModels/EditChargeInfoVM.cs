@@ -20,7 +20,15 @@ namespace OralSystem.ViewModels
         {
             if(SelectChargeModel.UsePrecharge!=null)
             {
-                PreChargeHelper.InsertOrUpdate(SelectChargeModel.UsePrecharge);
+                SelectChargeModel.UsePrecharge.Registrant = SelectChargeModel.Cashier;
+                if (SelectChargeModel.UsePrecharge.PreChargeID > 0)
+                {
+                    PreChargeHelper.InsertOrUpdate(SelectChargeModel.UsePrecharge);
+                }
+                else if (SelectChargeModel.UsePrecharge.Expense > 0)
+                {
+                    SelectChargeModel.UsePrecharge.PreChargeID = PreChargeHelper.Insert(SelectChargeModel.UsePrecharge);
+                }
             }
         }
 
@@ -41,8 +49,9 @@ namespace OralSystem.ViewModels
         protected override void SaveCommandCallback(FrameworkElement obj)
         {
             base.SaveCommandCallback(obj);
-            if (SelectChargeModel != null)
+            if (SelectChargeModel != null && ValidationInpput())
             {
+                UpdatePrecharge();
                 // A charge with zero cost but a positive payment is recorded as a debt repayment,
                 // otherwise as a normal charge.
                 SelectChargeModel.ChargeState = "正常收费";

@@ -110,6 +110,8 @@ namespace OralSystem.ViewModels
                     ChargeState = "退费"
                 };
             }
+            // The refund belongs to the current patient, also when no visit is selected.
+            SelectChargeModel.PatientEncode = PatientHelper.GetCurrentPatientID_double();
         }
         #endregion
 

@@ -172,6 +172,7 @@ namespace OralSystem.ViewModels
                     {
                         //界面中删除
                         PreChargeList = PreChargeHelper.GetDataListFromDB();
+                        InitFinallyRechargeBalance();
                         AppPromptHelper.DeleteSuccessfully();
                     }
                     else
