@@ -51,7 +51,8 @@ create table if not exists ChargeType (类型ID integer primary key autoincremen
         }
 
         /// <summary>
-        /// Updates the charge of 收费ID with every posted column; 收费ID 0 inserts a new one.
+        /// Updates the charge of 收费ID with every posted column but its patient (a charge read
+        /// back carries no 患者ID, so the edit posts 0); 收费ID 0 inserts a new one.
         /// </summary>
         [Action("Charge/InsertOrUpdate")]
         public static object InsertOrUpdateCharge(Req r)
@@ -60,7 +61,7 @@ create table if not exists ChargeType (类型ID integer primary key autoincremen
             {
                 return InsertCharge(r);
             }
-            Dictionary<string, object> values = ChargeValues(r).Where(v => r[v.Key] != null).ToDictionary(v => v.Key, v => v.Value);
+            Dictionary<string, object> values = ChargeValues(r).Where(v => r[v.Key] != null && v.Key != "患者ID").ToDictionary(v => v.Key, v => v.Value);
             int rows = r.Db.Update("Charge", values, "收费ID = ? and 隶属诊所 = ?", r["收费ID"], r.Clinic);
             return rows > 0 ? Reply.Ok() : Reply.Fail("收费记录不存在");
         }
@@ -149,7 +150,7 @@ create table if not exists ChargeType (类型ID integer primary key autoincremen
                 InsertPreCharge(r);
                 return Reply.Ok();
             }
-            Dictionary<string, object> values = PreChargeValues(r).Where(v => r[v.Key] != null).ToDictionary(v => v.Key, v => v.Value);
+            Dictionary<string, object> values = PreChargeValues(r).Where(v => r[v.Key] != null && v.Key != "患者ID").ToDictionary(v => v.Key, v => v.Value);
             int rows = r.Db.Update("PreCharge", values, "预收费ID = ? and 隶属诊所 = ?", r["预收费ID"], r.Clinic);
             return rows > 0 ? Reply.Ok() : Reply.Fail("预交款记录不存在");
         }
