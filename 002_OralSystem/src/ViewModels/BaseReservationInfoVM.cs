@@ -4,6 +4,7 @@ using OralSystem.Helpers;
 using OralSystem.Models;
 using MVVM.ViewBaseHelper;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using MVVM.Commands;
@@ -107,6 +108,12 @@ namespace OralSystem.ViewModels
             set
             {
                 currentInfoModel = value;
+                // The dentist ComboBox selects by reference: use the doctor list's own entry.
+                EmployeeModel dentist = value == null || value.reservation_dentist == null ? null : DoctorList.FirstOrDefault(p => p.ID == value.reservation_dentist.ID);
+                if (dentist != null)
+                {
+                    value.reservation_dentist = dentist;
+                }
                 RaisePropertyChanged("CurrentInfoModel");
             }
         }

@@ -70,10 +70,12 @@ namespace OralSystem.ViewModels
         public ReservationRootVM_zenritor()
         {
             InitDoctorList();
-            SelectDoctor = EmployeeHelper.GetInitQueryEmployee();
+            // The filters start on the lists' own "全部" entries, so the ComboBoxes show them.
+            SelectDoctor = DoctorList[0];
             // The true argument asks for the type list used by this page's filter, whose default
             // is the "全部" entry.
             ReservationEventList =  OralSystem.Helpers.ReservationConfigHelper.GetDataListFromDB_type(true);
+            SelectReservationEvent = ReservationEventList[0];
             IninDatasource();
         }
 

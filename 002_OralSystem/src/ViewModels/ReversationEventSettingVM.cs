@@ -22,9 +22,11 @@ namespace OralSystem.ViewModels
            if (model != null)
            {
                // The delete is written to the database at once, even if the dialog is closed
-               // without saving.
-               ReservationConfigHelper.Delete_type(model);
-               InfoList.Remove(model);
+               // without saving. The row leaves the grid only when it was confirmed and done.
+               if (ReservationConfigHelper.Delete_type(model))
+               {
+                   InfoList.Remove(model);
+               }
            }
         }
 
@@ -59,7 +61,8 @@ namespace OralSystem.ViewModels
             // A new collection replaces the one the base constructor created, and the binding is
             // notified.
             InfoList = new System.Collections.ObjectModel.ObservableCollection<BaseTypeModel>();
-           foreach (ReservationEventModel model in OralSystem.Helpers.ReservationConfigHelper.GetDataListFromDB_type())
+           // Skip(1): the list starts with the client's own "请选择", which is no stored type.
+           foreach (ReservationEventModel model in OralSystem.Helpers.ReservationConfigHelper.GetDataListFromDB_type().Skip(1))
            {
                InfoList.Add(model);
            }
