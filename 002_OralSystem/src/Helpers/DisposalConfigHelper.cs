@@ -35,7 +35,7 @@ namespace OralSystem.Helpers
             bool result = false;
             try
             {
-                Delete_BaseType(data, "DisposalType/Delete");
+                result = Delete_BaseType(data, "DisposalType/Delete");
             }
             catch (Exception ex)
             {

@@ -148,6 +148,7 @@ namespace OralSystem.Helpers
                             {"联系电话", "Phone"},
                             {"电子邮箱", "Email"},
                             {"QQ号", "QQ"},
+                            {"备注", "Remark"},
                             {"登记人", "Registrant"}
                         };
                         foreach (System.Collections.DictionaryEntry entry in valueList)

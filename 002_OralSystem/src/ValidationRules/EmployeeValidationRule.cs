@@ -18,7 +18,7 @@ namespace OralSystem.ValidationRules
 
             EmployeeModel employee = bindingGroup.Items[0] as EmployeeModel;
 
-            if (AppValidateHelper.IsValidPhone(employee.Phone))
+            if (string.IsNullOrEmpty(employee.Phone) || AppValidateHelper.IsValidPhone(employee.Phone))
             {
                 return new ValidationResult(true, null);
             }

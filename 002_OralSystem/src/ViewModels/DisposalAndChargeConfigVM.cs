@@ -172,14 +172,13 @@ namespace OralSystem.ViewModels
                             DisposalConfigModel model = p as DisposalConfigModel;
                             if (model != null)
                             {
-                                // The row is removed from the list only after the user confirms.
-                                // The database delete result is not checked before the row leaves
-                                // the list.
+                                // The row is removed from the list only after the user confirms
+                                // and the database delete succeeds.
                                 if (!AppPromptHelper.PromptWithReturn_delete())
                                     return;
 
-                                DisposalConfigHelper.DeleteDataFromDB_config(model);
-                                DisposalConfigInfoList.Remove(model);
+                                if (DisposalConfigHelper.DeleteDataFromDB_config(model))
+                                    DisposalConfigInfoList.Remove(model);
                             }
                         }
                         );

@@ -228,8 +228,8 @@ namespace OralSystem.ViewModels
 
                             // The delete goes to the database at once after confirmation,
                             // independent of Save.
-                            DisposalConfigHelper.DeleteDataFromDB_config(temp);
-                            DisposalConfigInfoList.Remove(temp);
+                            if (DisposalConfigHelper.DeleteDataFromDB_config(temp))
+                                DisposalConfigInfoList.Remove(temp);
                         }
                     });
                 }

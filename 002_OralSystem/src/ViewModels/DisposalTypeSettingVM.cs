@@ -92,8 +92,8 @@ namespace OralSystem.ViewModels
                             {
                                 // The delete hits the database immediately, not on save, so
                                 // closing without saving does not bring the row back.
-                                DisposalConfigHelper.DeleteDataFromDB_type(model);
-                                InfoList.Remove(model);
+                                if (DisposalConfigHelper.DeleteDataFromDB_type(model))
+                                    InfoList.Remove(model);
                             }
                         });
                 return deleteCommand;

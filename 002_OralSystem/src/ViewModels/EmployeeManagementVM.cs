@@ -193,6 +193,8 @@ namespace OralSystem.ViewModels
             else
             {
                 AppPromptHelper.PromptSaveSuccessfully();
+                // New rows get their IDs from the database, so a second save updates them.
+                InitInfoList();
             }
         }
 

@@ -44,9 +44,9 @@ namespace OralSystem.ViewModels
 
         private void InitDataSource()
         {
-            InitInfoList();
             InitCashierList();
             InitExpendTypeList();
+            InitInfoList();
         }
 
         /// <summary>
@@ -71,6 +71,15 @@ namespace OralSystem.ViewModels
         void InitInfoList()
         {
             InfoList = ExpendHelper.QueryDataList_info(StartTime, EndTime);
+            // The grid's pickers show a row's date, type and person only when the row holds the
+            // date and the lists' own instances.
+            foreach (ExpendModel item in InfoList)
+            {
+                item.ExpendDateTime = Convert.ToDateTime(item.ExpendDate);
+                item.ExpendType = ExpendTypeList.FirstOrDefault(t => t.TypeID == item.ExpendType.TypeID) ?? item.ExpendType;
+                item.ResponsiblePerson = CashierList.FirstOrDefault(e => e.ID == item.ResponsiblePerson.ID) ?? item.ResponsiblePerson;
+                item.IsChanged = false;
+            }
         }
         #endregion
 
@@ -97,7 +106,7 @@ namespace OralSystem.ViewModels
                 AppPromptHelper.PromptSaveSuccessfully();
                 // The list is reloaded only after a full success, which refreshes rows with values
                 // the database assigned.
-                InfoList = ExpendHelper.QueryDataList_info(StartTime, EndTime);
+                InitInfoList();
             }
         }
 
@@ -165,7 +174,7 @@ namespace OralSystem.ViewModels
         public override void SetMessage()
         {
             Messenger.Default.Register<object>(this, AppMessageHelper.ExpendMessageTypes.ExpendTypeChanged,
-                p => { InitExpendTypeList(); }
+                p => { InitExpendTypeList(); InitInfoList(); }
                 );
         }
         #endregion

@@ -16,11 +16,9 @@ namespace OralSystem.ViewModels
             ExpendTypeModel model = p as ExpendTypeModel;
             if (model != null)
             {
-                //  从数据库删除
-                ExpendHelper.Delete_expendType(model);
-
-                //  从集合中删除
-                this.InfoList.Remove(model);
+                //  从数据库删除，成功后从集合中删除
+                if (ExpendHelper.Delete_expendType(model))
+                    this.InfoList.Remove(model);
             }
         }
 

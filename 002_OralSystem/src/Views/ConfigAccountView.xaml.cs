@@ -60,7 +60,8 @@ namespace OralSystem.Views
                                 var employee = this.DataContext as EmployeeModel;
                                 if (employee != null)
                                 {
-                                    employee.PassWord = EncryptedHelper.GetMD5(employee.PassWord);
+                                    employee.Account = this.account_regTB.Text.Trim();
+                                    employee.PassWord = EncryptedHelper.GetMD5(this.passwordTB_reg.Password);
                                     if (EmployeeHelper.InsertOrUpdate(employee))
                                     {
                                         Messenger.Default.Send<object>(null, AppMessageHelper.AccountMessageTypes.InsertedOrUpdate);
