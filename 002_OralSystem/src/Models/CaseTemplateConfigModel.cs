@@ -1,8 +1,8 @@
 namespace OralSystem.Models
 {
     /// <summary>
-    /// Derives from BaseDataGridModel, so each raised notification marks the template as changed
-    /// through IsChanged.
+    /// Derives from BaseDataGridModel, so each raised notification (but IsSelected's) marks the
+    /// template as changed through IsChanged.
     /// </summary>
     public class CaseTemplateConfigModel : BaseDataGridModel
     {
@@ -295,9 +295,9 @@ namespace OralSystem.Models
         public bool IsSelected
         {
             get { return _isSelected; }
-            // Also raises on every write, so selecting or deselecting the row sets IsChanged
-            // through the base handler.
-            set { _isSelected = value; RaisePropertyChanged("IsSelected"); }
+            // Selecting or deselecting the row leaves IsChanged as it was: a template only
+            // clicked in the tree is not saved again by "save all".
+            set { bool changed = IsChanged; _isSelected = value; RaisePropertyChanged("IsSelected"); IsChanged = changed; }
         }
     }
 }

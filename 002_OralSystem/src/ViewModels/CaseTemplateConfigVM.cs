@@ -199,7 +199,11 @@ namespace OralSystem.ViewModels
                                         }
                                     }
                                 }
-                                
+                                // The selected template fills the case being edited (CaseInfoVM).
+                                if (CurrentInfoModel != null)
+                                {
+                                    Messenger.Default.Send<object>(CurrentInfoModel, AppMessageHelper.CaseMessageTypes.TemplateSelected);
+                                }
                             }
                         }
                         );
