@@ -13,9 +13,7 @@ namespace OralSystem.Helpers
     {
         public static bool Delete(string id)
         {
-            // Asks the user to confirm first. Declining returns false and sends no request.
-            if (!AppPromptHelper.PromptWithReturn_delete()) return false;
-
+            // The caller asks the user to confirm first.
             // "0" is the ID of a row inserted only on the client. It is dropped locally and counts
             // as deleted.
             if (id == "0") return true; //插入的数据 虚拟操作

@@ -16,15 +16,10 @@ namespace OralSystem.Helpers
     class OutRecordHelper
     {
         /// <summary>
-        /// Asks the user to confirm first; a declined prompt returns false without contacting the
-        /// service.
+        /// The caller asks the user to confirm first.
         /// </summary>
         public static bool Delete(string id)
         {
-            if (AppPromptHelper.PromptWithReturn_delete() == false)
-            {
-                return false;
-            }
 
             // An id of "0" is treated as a record the service never stored, so it is reported as
             // deleted without a request.

@@ -189,7 +189,7 @@ namespace OralSystem.ViewModels
             // Seeded with true so the success prompt still shows when the list is empty; failure
             // is detected only by a false entry.
             List<bool> isSuccessfully = new List<bool>() { true };
-            foreach (EntryRecordModel item in InfoList)
+            foreach (EntryRecordModel item in InfoList.ToList())
             {
                 // The delivery code, manager and supplier are stamped onto every row at save time,
                 // so all rows in one save share them and edits made per row beforehand are
@@ -199,7 +199,10 @@ namespace OralSystem.ViewModels
                 // Each row gets its own copy of the supplier so later changes to the selected
                 // supplier do not reach saved rows.
                 item.Provider = ReflectHelper.Copy(SelectedProvider) as ProviderModel;
-                isSuccessfully.Add(EntryRecordHelper.InsertOrUpdate(item));
+                bool saved = EntryRecordHelper.InsertOrUpdate(item);
+                isSuccessfully.Add(saved);
+                // Saved rows leave the list; rows that failed stay to be saved again.
+                if (saved) { InfoList.Remove(item); }
             }
 
             if (isSuccessfully.Contains(false))
@@ -207,13 +210,6 @@ namespace OralSystem.ViewModels
                 AppPromptHelper.PromptSaveFailed();
             }
             else { AppPromptHelper.PromptSaveSuccessfully(); }
-
-            // The list is cleared whether or not saving succeeded, so rows that failed to save are
-            // dropped from the screen.
-            if (InfoList != null)
-            {
-                InfoList.Clear();
-            }
         }
 
         protected override void DeleteCommandCallback(object obj)
@@ -221,6 +217,7 @@ namespace OralSystem.ViewModels
             if (obj is EntryRecordModel)
             {
                 EntryRecordModel item = obj as EntryRecordModel;
+                if (!AppPromptHelper.PromptWithReturn_delete()) { return; }
                 // The row is removed from the list only when the database delete reports success.
                 if (EntryRecordHelper.Delete(item.ID.ToString()))
                 { InfoList.Remove(item); }

@@ -85,7 +85,7 @@ namespace OralSystem.ViewModels
             // The list starts with true so that Contains(false) works even when InfoList is empty,
             // and saving nothing counts as success.
             List<bool> rbool = new List<bool>() { true };
-            foreach (OutRecordModel item in InfoList)
+            foreach (OutRecordModel item in InfoList.ToList())
             {
                 // Every queued row takes the header fields shown on screen, overwriting any it had
                 // before.
@@ -93,7 +93,10 @@ namespace OralSystem.ViewModels
                 item.Receiver = SelectedReceiver;
                 item.RecordCode = RecordCode;
                 item.Manager = SelectedManager;
-                rbool.Add(OutRecordHelper.InsertOrUpdate(item));
+                bool saved = OutRecordHelper.InsertOrUpdate(item);
+                rbool.Add(saved);
+                // Saved rows leave the queue; rows that failed stay to be saved again.
+                if (saved) { InfoList.Remove(item); }
             }
 
             if (rbool.Contains(false))
@@ -110,18 +113,14 @@ namespace OralSystem.ViewModels
                 InitInfoList();
                 InitTreeView();
             }
-            // The queue is cleared on failure too, so rows whose save failed must be picked again.
-            if (InfoList != null)
-            {
-                InfoList.Clear();
-            }
         }
         protected override void DeleteCommandCallback(object obj)
         {
             if (obj is OutRecordModel)
             {
                 OutRecordModel model = obj as OutRecordModel;
-                // No prompt is shown here; on failure the row just stays in the list.
+                if (!AppPromptHelper.PromptWithReturn_delete()) { return; }
+                // No failure prompt is shown here; on failure the row just stays in the list.
                 if (OutRecordHelper.Delete(model.ID.ToString()))
                 {
                     InfoList.Remove(model);

@@ -211,10 +211,7 @@ namespace OralSystem.ViewModels
                             {
                                 if (!AppPromptHelper.PromptWithReturn_delete()) { return; }
 
-                                // Removed from the list after the confirmation regardless of the
-                                // delete result.
-                                GoodsConfigHelper.Delete_config(model);
-                                InfoConfigInfoList.Remove(model);
+                                if (GoodsConfigHelper.Delete_config(model)) { InfoConfigInfoList.Remove(model); }
                             }
                         });
                 }

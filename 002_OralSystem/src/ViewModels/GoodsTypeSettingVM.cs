@@ -31,10 +31,8 @@ namespace OralSystem.ViewModels
             GoodsTypeModel model = p as GoodsTypeModel;
             if (model != null)
             {
-                // The database delete result is ignored; the row leaves the list even if the
-                // delete failed.
-                GoodsConfigHelper.Delete_type(model);
-                InfoList.Remove(model);
+                // The row leaves the list only when the delete was confirmed and succeeded.
+                if (GoodsConfigHelper.Delete_type(model)) { InfoList.Remove(model); }
             }
         }
 

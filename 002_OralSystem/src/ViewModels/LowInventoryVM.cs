@@ -81,7 +81,7 @@ namespace OralSystem.ViewModels
 
         private void InitInfoList()
         {
-            InfoList = CurrentInventoryHelper.GetDataListFromDB();
+            InfoList = new ObservableCollection<CurrentInventoryModel>(CurrentInventoryHelper.GetDataListFromDB(null, null, null, true).Where(p => p.Count <= p.Goods.AlertCount));
         }
 
         /// <summary>
@@ -111,9 +111,8 @@ namespace OralSystem.ViewModels
                     typeName = SelectedGoodsType.TypeName;
                 }
 
-                // No expiry date filter and zero stock excluded, so this page only lists goods
-                // that still have stock.
-                InfoList = CurrentInventoryHelper.GetDataListFromDB(GoodsName, typeName, null, false);
+                // No expiry date filter; zero stock included, as it is the lowest.
+                InfoList = new ObservableCollection<CurrentInventoryModel>(CurrentInventoryHelper.GetDataListFromDB(GoodsName, typeName, null, true).Where(p => p.Count <= p.Goods.AlertCount));
             }
         }
 

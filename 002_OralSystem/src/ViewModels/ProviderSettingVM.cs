@@ -51,7 +51,7 @@ namespace OralSystem.ViewModels
                 // Asks for confirmation before removing from the database and the list.
                 if (!AppPromptHelper.PromptWithReturn_delete()) { return; }
 
-                ProviderConfigHelper.Delete(model.ID.ToString());
+                if (!ProviderConfigHelper.Delete(model.ID.ToString())) { return; }
                 InfoList.Remove(model);
                 // Notifies entry screens so their supplier lists reload without the deleted one.
                 Messenger.Default.Send<object>(null, AppMessageHelper.WarehouseMessageTypes.ProviderUpdated);

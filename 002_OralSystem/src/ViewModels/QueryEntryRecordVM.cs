@@ -74,6 +74,7 @@ namespace OralSystem.ViewModels
             EntryRecordModel model = obj as EntryRecordModel;
             if (model != null)
             {
+                if (!AppPromptHelper.PromptWithReturn_delete()) { return; }
                 // The row leaves the list only after the database delete succeeds, so a failed
                 // delete keeps it visible.
                 if (EntryRecordHelper.Delete(model.ID.ToString()))

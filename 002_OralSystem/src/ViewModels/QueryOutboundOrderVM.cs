@@ -80,6 +80,7 @@ namespace OralSystem.ViewModels
             OutRecordModel model = obj as OutRecordModel;
             if (model != null)
             {
+                if (!AppPromptHelper.PromptWithReturn_delete()) { return; }
                 // The row is removed from view only after the database delete succeeds.
                 if (OutRecordHelper.Delete(model.ID.ToString()))
                 {

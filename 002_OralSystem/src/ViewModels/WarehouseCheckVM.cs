@@ -137,10 +137,10 @@ namespace OralSystem.ViewModels
             {
                 if (item.IsChanged)
                 {
-                    isSuccessfully.Add(WareHouseCheckHelper.InsertOrUpdate(item));
-                    // The changed flag is cleared even when that row failed to save, so it is not
-                    // retried on the next save.
-                    item.IsChanged = false;
+                    bool saved = WareHouseCheckHelper.InsertOrUpdate(item);
+                    isSuccessfully.Add(saved);
+                    // A row that failed stays changed, to be saved again.
+                    item.IsChanged = !saved;
                 }
             }
 
