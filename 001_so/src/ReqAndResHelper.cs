@@ -64,7 +64,7 @@ namespace so
             }
             catch (WebException ex)
             {
-                return JsonConvert.SerializeObject(new KeyValuePair<string, string>("0", "网络异常"));
+                return JsonConvert.SerializeObject(new Dictionary<string, string> { { "a", "0" }, { "b", "网络异常" } });
             }
             catch (Exception ex)
             {

@@ -67,7 +67,7 @@ namespace OralSystem.Views
             }
             else
             {
-                w.ws("", bh);
+                w.ws("门诊编号", bh);
                 hs = so.门诊信息.修改(w.wr());
             }
             Hashtable result = w.转ht(hs);

@@ -42,7 +42,7 @@ namespace OralSystem.Views
         {
             w.a();
             w.ws("Token", w.Token);
-            w.ws("", bh);
+            w.ws("处置编号", bh);
             string dt = so.处置与收费.获取ht(w.wr());
             Hashtable ht = w.转ht(dt);
             if (ht["a"].ToString() == "1")
@@ -78,7 +78,7 @@ namespace OralSystem.Views
             }
             else
             {
-                w.ws("", bh);
+                w.ws("处置编号", bh);
                 hs = so.处置与收费.修改(w.wr());
             }
             Hashtable result= w.转ht(hs);

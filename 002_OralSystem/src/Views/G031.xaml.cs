@@ -30,13 +30,13 @@ namespace OralSystem.Views
 
         public void cha()
         {
-            w.参数设置(职位, "");
+            w.参数设置(职位, "职务");
         }
         public void chem()
         {
             w.a();
             w.ws("Token", w.Token);
-            w.ws("", bh);
+            w.ws("医生编号", bh);
             string js = so.医生信息.获取医生ht(w.wr());
             Hashtable htr = w.转ht(js);
             if (htr["a"].ToString() == "1")
@@ -127,7 +127,7 @@ namespace OralSystem.Views
             }
             else
             {
-                w.ws("", bh);
+                w.ws("医生编号", bh);
                 js = so.医生信息.修改(w.wr());
             }
             Hashtable htr = w.转ht(js);

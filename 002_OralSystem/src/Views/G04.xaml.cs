@@ -47,7 +47,7 @@ namespace OralSystem.Views
         }
         public void 设置类型()
         {
-            w.参数设置(处置类型, "");
+            w.参数设置(处置类型, "处理类型");
         }
 
         private void Button_Loaded(object sender, RoutedEventArgs e)

@@ -28,7 +28,7 @@ namespace OralSystem.Views
         {
             w.a();
             w.ws("Token", w.Token);
-            w.ws("", bh);
+            w.ws("处置编号", bh);
             string bb = so.处置与收费.获取ht(w.wr());
             Hashtable b0 = w.转ht(bb);
             if (b0["a"].ToString() == "1")
@@ -49,7 +49,7 @@ namespace OralSystem.Views
 
         public void cha()
         {
-            w.参数设置(处置类型, "");
+            w.参数设置(处置类型, "处理类型");
         }
 
 
@@ -72,7 +72,7 @@ namespace OralSystem.Views
             }
             else
             {
-                w.ws("", bh);
+                w.ws("处置编号", bh);
                 aa = so.处置与收费.修改(w.wr());
             }
             Hashtable a0 = w.转ht(aa);

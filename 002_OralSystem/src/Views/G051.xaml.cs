@@ -26,7 +26,7 @@ namespace OralSystem.Views
         {
             w.a();
             w.ws("Token", w.Token);
-            w.ws("", bh);
+            w.ws("患者编号", bh);
             string bb = so.患者信息.获取患者姓名(w.wr());
             Hashtable b0 = w.转ht(bb);
             if (b0["a"].ToString() == "1")
@@ -37,13 +37,13 @@ namespace OralSystem.Views
 
         public void cha()
         {
-            w.参数设置(会员等级, "");
+            w.参数设置(会员等级, "会员等级");
         }
         private void Button_Click(object sender, RoutedEventArgs e)
         {
             w.a();
             w.ws("Token", w.Token);
-            w.ws("", bh);
+            w.ws("患者编号", bh);
             w.ws("会员等级编号", b.av(会员等级));
             w.ws("会员等级", 会员等级.Text);
             w.ws("会员卡号", 会员卡号.Text);

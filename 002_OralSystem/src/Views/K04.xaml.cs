@@ -27,7 +27,7 @@ namespace OralSystem.Views
         }
         void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
-            w.参数设置(物品类型, "");
+            w.参数设置(物品类型, "物品类型");
             b.shij(快捷时间.Text, riqi1, riqi2);
             cha();
         }

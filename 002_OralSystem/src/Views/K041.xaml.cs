@@ -53,7 +53,7 @@ namespace OralSystem.Views
         }      
         public void cha() 
         {
-            w.参数设置(分类名称, "");
+            w.参数设置(分类名称, "物品类型");
         }
 
         private void 确定_Click(object sender, RoutedEventArgs e)
