@@ -34,6 +34,8 @@ namespace OralSystem.Views
             Hashtable ht1 = w.转ht(so.设置参数.获取dt(w.wr()));
             if (ht1["a"].ToString() == "1")
             {
+                // b.a leaves the grid as it is for an empty list ("[]" has no columns).
+                g1.ItemsSource = null;
                 b.a(g1, w.转dt(ht1["b"].ToString()));
             }
         }
