@@ -26,8 +26,7 @@ namespace OralSystem.ViewModels
         {
             get { return disposalInfoList; }
             // The total is recalculated and per-item handlers attached whenever the whole list is
-            // replaced; items added later with Add get no handler and are only counted at the next
-            // replacement.
+            // replaced; AddCommand attaches the handler of each row it adds.
             set { disposalInfoList = value; SetItemTotalPrice(); InitPropertyEvent(); RaisePropertyChanged("DisposalInfoList"); }
         }
 
@@ -200,6 +199,7 @@ namespace OralSystem.ViewModels
                                 // Each new record gets its own stored tooth-position entry,
                                 // created before the record itself is saved.
                                 item.TeethPositionEncode = TeethPositionHelper.InsertDataToDB_Info(new TeethPositionModel());
+                                item.PropertyChanged += item_PropertyChanged;
                                 DisposalInfoList.Add(item);
                             }
                         }

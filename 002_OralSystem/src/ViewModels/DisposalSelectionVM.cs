@@ -128,6 +128,8 @@ namespace OralSystem.ViewModels
                     showSelectionCommand = new DelegateCommand(() =>
                     {
                         ViewBaseHelper.UIVisualService.ShowDialog("DisposalChargeSettingView", new DisposalChargeSettingVM());
+                        // The settings may have changed the types and items.
+                        InitDataSource();
                     });
                 return showSelectionCommand;
             }
