@@ -43,8 +43,8 @@ create table if not exists TeethPosition (牙位序号 integer primary key autoi
         [Action("DisposalInfo/GetDataInDataTable_All")]
         public static object ListAll(Req r)
         {
-            return Reply.Table(r.Db.Query(Select + ", p.姓名 as 患者姓名 from DisposalInfo d left join 患者 p on p.患者编号 = d.患者ID"
-                + " where d.隶属诊所 = ? and (? is null or d.处置日期 >= ?) and (? is null or d.处置日期 < ?) and ifnull(p.姓名, '') like ?"
+            return Reply.Table(r.Db.Query(Select + ", p.患者姓名 from DisposalInfo d left join 患者 p on p.患者编号 = d.患者ID and p.隶属诊所 = d.隶属诊所"
+                + " where d.隶属诊所 = ? and (? is null or d.处置日期 >= ?) and (? is null or d.处置日期 < ?) and ifnull(p.患者姓名, '') like ?"
                 + " and (? = '' or d.处置医生ID = ?) order by d.处置日期 desc, d.处置记录ID",
                 r.Clinic, r.Day("起始日期"), r.Day("起始日期"), r.Day("终止日期"), r.Day("终止日期"), "%" + r["患者姓名"] + "%",
                 r["处置医生ID"] ?? "", r["处置医生ID"]));

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using OralSystem.Helpers;
@@ -49,6 +50,41 @@ namespace OralSystem.Tests
             var again = DisposalRecordHelper.GetDataListFromDB();
             Assert.Equal(3, again.Count);
             Assert.Equal(241.5, again.Single(r => r.DisposalNum == scaling.DisposalNum).DisposalTotalPrice);
+        }
+
+        /// <summary>
+        /// Registers a patient as the patient page does (PatientHelper.InsertPatientToDB shows a
+        /// message box, so the same form is posted here).
+        /// </summary>
+        private static double NewPatient(string name)
+        {
+            RequestHelper.InitParamList();
+            RequestHelper.AddParamToList("Token", RequestHelper.Token);
+            RequestHelper.AddParamToList("患者编号", "0");
+            RequestHelper.AddParamToList("患者姓名", name);
+            RequestHelper.AddParamToList("登记时间", "2024-03-01");
+            return Convert.ToDouble(RequestHelper.StringToHashtable(so.ReqAndResHelper.Request(RequestHelper.ChangeParamListToHashtable(), "Patient/InsertOrUpdate2"))["b"]);
+        }
+
+        [Fact]
+        public void AllPatientsQueryJoinsNamesWithinTheDateRange()
+        {
+            Clinic.SignInNew();
+            double zhang = NewPatient("张三"), li = NewPatient("李四");
+            var other = new EmployeeModel { ID = 999, Name = "李医生" };
+            Assert.True(DisposalRecordHelper.InsertOrUpdate(Row(zhang, "2024-03-04 10:00:00", "洁牙", 80, 1)));
+            Assert.True(DisposalRecordHelper.InsertOrUpdate(Row(zhang, "2024-03-05 23:59:59", "补牙", 100, 1)));
+            Assert.True(DisposalRecordHelper.InsertOrUpdate(Row(zhang, "2024-03-06 00:00:00", "拔牙", 50, 1)));
+            Assert.True(DisposalRecordHelper.InsertOrUpdate(Row(li, "2024-03-05 09:00:00", "洁牙", 80, 1, other)));
+            DateTime day = new DateTime(2024, 3, 5);
+
+            var rows = DisposalRecordHelper.GetDataListFromDB_All(day, day, "", "0");
+            Assert.Equal(new[] { "补牙 张三", "洁牙 李四" }, rows.Select(r => r.DisposalName + " " + r.PatientName));
+            Assert.Equal(2, rows.GroupBy(p => p.DisposalDateTimeStr.Substring(0, 10) + "  " + p.PatientEncode).Count());
+
+            Assert.Equal("补牙", DisposalRecordHelper.GetDataListFromDB_All(day, day, "张", "0").Single().DisposalName);
+            Assert.Equal("李四", DisposalRecordHelper.GetDataListFromDB_All(null, null, "", "999").Single().PatientName);
+            Assert.Equal(4, DisposalRecordHelper.GetDataListFromDB_All(null, null, "", null).Count);
         }
 
         [Fact]
