@@ -50,7 +50,7 @@ namespace OralSystem.Helpers
                         if (e.Error != null)
                         {
                             //失败
-                            System.Windows.MessageBox.Show("图片上传失败，请检查网络！");
+                            AppPromptHelper.Prompt("图片上传失败，请检查网络！");
                         }
                         else
                         {
