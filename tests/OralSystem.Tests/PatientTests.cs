@@ -95,6 +95,8 @@ namespace OralSystem.Tests
             PatientModel patient = PatientHelper.GetPatientListFromDB().Single();
             Assert.Equal("张三丰", patient.BaseInfo.Name);
             Assert.Equal("13800000009", patient.BaseInfo.Phone);
+            Assert.Null(patient.BaseInfo.Age);
+            Assert.Equal(string.Empty, patient.BaseInfo.BornTimeStr);
             Assert.Single(Visits(null, null).Rows);
         }
 

@@ -230,7 +230,8 @@ namespace OralSystem.Helpers
                     DataTable dataTable = RequestHelper.StringToDataTable(resultHt["b"].ToString());
                     for (int i = 0; i < dataTable.Rows.Count; i++)
                     {
-                        int age = 0;
+                        // A missing age or birth date stays blank, so an edit does not save 0 or today.
+                        int? age = null;
                         if (!(dataTable.Rows[i]["年龄"] is DBNull))
                         {
                             age = int.Parse(dataTable.Rows[i]["年龄"].ToString());
@@ -241,10 +242,10 @@ namespace OralSystem.Helpers
                         {
                             mainDoctorId = Convert.ToDouble(dataTable.Rows[i]["主治医生编号"].ToString());
                         }
-                        DateTime bornDate = DateTime.Now;
+                        string bornDate = string.Empty;
                         if (!(dataTable.Rows[i]["出生年月"] is DBNull))
                         {
-                            bornDate = Convert.ToDateTime(dataTable.Rows[i]["出生年月"].ToString());
+                            bornDate = Convert.ToDateTime(dataTable.Rows[i]["出生年月"].ToString()).ToString("yyyy-MM-dd");
                         }
                         // A missing registration time falls back to now, so such rows look newly
                         // registered.
@@ -274,7 +275,7 @@ namespace OralSystem.Helpers
                                 VipLevel = dataTable.Rows[i]["会员等级"].ToString(),
                                 AddTimeStr = addTime.ToString("yyyy-MM-dd"),
                                 AddTime = addTime,
-                                BornTimeStr = bornDate.ToString("yyyy-MM-dd"),
+                                BornTimeStr = bornDate,
                                 Source = dataTable.Rows[i]["患者来源"].ToString(),
                                 DisposalType = dataTable.Rows[i]["患者类型"].ToString(),
                                 SocialSecurityNum = dataTable.Rows[i]["社保号"].ToString(),

@@ -142,9 +142,9 @@ namespace OralSystem.Helpers
                     for (int i = 0; i < dt.Rows.Count; i++)
                     {
                         TreatmentInfoModel treatInfo = new TreatmentInfoModel();
-                        int patientAge = 0;
-                        // Columns that may be DBNull are checked before parsing; age, doctor
-                        // number and costs default to 0.
+                        int? patientAge = null;
+                        // Columns that may be DBNull are checked before parsing; doctor number
+                        // and costs default to 0, a missing age or birth date stays blank.
                         if (!(dt.Rows[i]["年龄"] is DBNull))
                         {
                             patientAge = int.Parse(dt.Rows[i]["年龄"].ToString());
@@ -165,12 +165,10 @@ namespace OralSystem.Helpers
                         {
                             disposalCost = Convert.ToDouble(dt.Rows[i]["DisposalCost"].ToString());
                         }
-                        // A missing birth date falls back to today, so BornTimeStr shows the load
-                        // date instead of an empty value.
-                        DateTime bornTime = DateTime.Now;
+                        string bornTime = string.Empty;
                         if (!(dt.Rows[i]["出生年月"] is DBNull))
                         {
-                            bornTime = Convert.ToDateTime(dt.Rows[i]["出生年月"].ToString());
+                            bornTime = Convert.ToDateTime(dt.Rows[i]["出生年月"].ToString()).ToString("yyyy-MM-dd");
                         }
 
                         treatInfo.Patient = new PatientModel()
@@ -192,7 +190,7 @@ namespace OralSystem.Helpers
 
                                 AddTimeStr = Convert.ToDateTime(dt.Rows[i]["登记时间"].ToString()).ToString("yyyy-MM-dd"),
                                 AddTime = Convert.ToDateTime(dt.Rows[i]["登记时间"].ToString()),
-                                BornTimeStr = bornTime.ToString("yyyy-MM-dd"),
+                                BornTimeStr = bornTime,
                                 Source = dt.Rows[i]["患者来源"].ToString(),
                                 DisposalType = dt.Rows[i]["患者类型"].ToString(),
                                 SocialSecurityNum = dt.Rows[i]["社保号"].ToString(),
