@@ -52,9 +52,9 @@ namespace OralSystem.ViewModels
         {
             // Full permission lists all doctors; the restricted permission calls a filtered list.
             // With neither, DoctorList stays null and only a prompt is shown.
-            if (AuthorityHelper.ValidateAuthorityNoPrompt("新增所有患者信息"))
+            if (AuthorityHelper.ValidateAuthorityNoPrompt("新增所有就诊登记信息"))
                 DoctorList = EmployeeHelper.GetDoctorList(false, false);
-            else if (AuthorityHelper.ValidateAuthorityNoPrompt("新增指定医生的患者信息"))
+            else if (AuthorityHelper.ValidateAuthorityNoPrompt("新增指定医生的就诊登记信息"))
                 DoctorList = EmployeeHelper.GetDoctorList(false, true);
             else
                 AppPromptHelper.PromptWithNoAuthority();
