@@ -1,12 +1,14 @@
 // Part of the backend stand-in (see Program.cs): the paths of the so library (001_so), one
 // controller per resource class. Where a resource is what another part already stores, it reads and
 // writes that table: 门诊信息 = 诊所, 医生信息 = 员工 (its 登录 = Login/Login), 处置类型/处置与收费 =
-// DisposalType/DisposalConfig, 患者信息 = 患者, 药品信息 = GoodsConfig, 药品库存信息 = the entries less
-// the outs. 患者种类, 患者等级 and 医生职务 are categories of 设置参数 (患者种类, 会员等级, 职务), the
-// lists the old screens edit in G061. Side tables keep the fields the shared tables lack.
+// DisposalType/DisposalConfig, 患者信息 = 患者, 患者与处置记录 = DisposalInfo, 药品信息 = GoodsConfig,
+// 药品库存信息 = the entries less the outs. 患者种类, 患者等级 and 医生职务 are categories of 设置参数
+// (患者种类, 会员等级, 职务), the lists the old screens edit in G061. Side tables keep the fields the
+// shared tables lack.
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.Linq;
 
 namespace OralServer
@@ -16,9 +18,7 @@ namespace OralServer
         public const string Schema = @"
 create table if not exists 设置参数 (参数编号 integer primary key autoincrement, 隶属诊所 text, 类别 text, 参数名称 text);
 create table if not exists 处置与收费 (处置编号 integer primary key, 隶属诊所 text, 计费方式 text, 登记时间 text);
-create table if not exists 药品信息 (药品编号 integer primary key, 隶属诊所 text, 药品代码 text, 登记时间 text);
-create table if not exists 患者与处置记录 (记录编号 integer primary key autoincrement, 隶属诊所 text, 患者编号 text, 处置编号 text,
-  数量 text, 金额 text, 医生编号 text, 处置日期 text, 备注 text);";
+create table if not exists 药品信息 (药品编号 integer primary key, 隶属诊所 text, 药品代码 text, 登记时间 text);";
 
         /// <summary>
         /// Controller → its 类别 (null: the posted one), key and name as posted and answered.
@@ -360,7 +360,8 @@ create table if not exists 患者与处置记录 (记录编号 integer primary k
         }
 
         /// <summary>
-        /// Records a disposal of the clinic done for a patient of the clinic; 处置日期 defaults to now.
+        /// Records a disposal item of the clinic (处置编号) done for one of its patients as a disposal record
+        /// of the patient (DisposalInfo): 数量 (1), 金额 (price × 数量), 医生编号, 处置日期 (now), 备注.
         /// </summary>
         [Action("患者与处置记录/新增")]
         public static object AddPatientDisposal(Req r)
@@ -369,14 +370,20 @@ create table if not exists 患者与处置记录 (记录编号 integer primary k
             {
                 return Reply.Fail("患者不存在");
             }
-            if ((long)r.Db.Scalar("select count(*) from DisposalConfig where 处置ID = ? and 隶属诊所 = ?", r["处置编号"], r.Clinic) == 0)
+            DataTable item = r.Db.Query("select 处置名称, ifnull(nullif(价格, ''), '0') as 价格, 费用类型 from DisposalConfig where 处置ID = ? and 隶属诊所 = ?", r["处置编号"], r.Clinic);
+            if (item.Rows.Count == 0)
             {
                 return Reply.Fail("处置不存在");
             }
-            Dictionary<string, object> fields = r.Fields("患者编号", "处置编号", "数量", "金额", "医生编号", "备注");
-            fields["处置日期"] = r.Date("处置日期") ?? Req.Text(DateTime.Now);
-            fields["隶属诊所"] = r.Clinic;
-            return r.Db.Insert("患者与处置记录", fields).ToString();
+            string count = Given(r, "数量") ?? "1";
+            double total = double.Parse((string)item.Rows[0]["价格"], CultureInfo.InvariantCulture) * double.Parse(count, CultureInfo.InvariantCulture);
+            return r.Db.Insert("DisposalInfo", new Dictionary<string, object>
+            {
+                { "隶属诊所", r.Clinic }, { "患者ID", r["患者编号"] }, { "处置日期", r.Date("处置日期") ?? Req.Text(DateTime.Now) },
+                { "处置名称", item.Rows[0]["处置名称"] }, { "处置说明", Given(r, "备注") }, { "处置单价", item.Rows[0]["价格"] }, { "处置数量", count },
+                { "处置总价", Given(r, "金额") ?? Reply.Cell(total) }, { "费用类型", item.Rows[0]["费用类型"] }, { "处置医生ID", Given(r, "医生编号") ?? "0" },
+                { "处置医生名称", r.Db.Scalar("select 姓名 from 员工 where ID = ? and 隶属诊所 = ?", r["医生编号"], r.Clinic) }
+            }).ToString();
         }
 
         // ---- 药品信息 and 药品库存信息 ----

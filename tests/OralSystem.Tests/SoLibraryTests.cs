@@ -130,7 +130,7 @@ namespace OralSystem.Tests
         }
 
         [Fact]
-        public void PatientsAreThePatientTableAndTakeDisposalRecords()
+        public void PatientsAreThePatientTableAndTheirDisposalRecordsThePatientsDisposals()
         {
             Clinic.SignInNew();
             string next = Ok(so.患者信息.获取病例编号);
@@ -152,7 +152,11 @@ namespace OralSystem.Tests
             string item = Ok(so.处置与收费.新增, "处置名称", "拔牙", "价格", "100");
             Assert.Equal("处置不存在", Refused(so.患者与处置记录.新增, "患者编号", id, "处置编号", "0"));
             Assert.Equal("患者不存在", Refused(so.患者与处置记录.新增, "患者编号", "0", "处置编号", item));
-            Assert.True(int.Parse(Ok(so.患者与处置记录.新增, "患者编号", id, "处置编号", item, "数量", "1", "金额", "100")) > 0);
+            string record = Ok(so.患者与处置记录.新增, "患者编号", id, "处置编号", item, "数量", "2");
+            DataRow done = Table(form => so.ReqAndResHelper.Request(form, "DisposalInfo/GetDataInDataTable"), "患者ID", id).Rows.Cast<DataRow>().Single();
+            Assert.Equal(record, done["处置记录ID"]);
+            Assert.Equal("拔牙", done["处置名称"]);
+            Assert.Equal("200", done["处置总价"]);
 
             Ok(so.患者信息.删除, "患者编号", id);
             Assert.Equal("记录不存在", Refused(so.患者信息.获取患者姓名, "患者编号", id));
