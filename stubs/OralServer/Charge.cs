@@ -118,12 +118,14 @@ create table if not exists ChargeType (类型ID integer primary key autoincremen
         }
 
         /// <summary>
-        /// The deposit ledger: by patient (all when empty) and 登记时间 range (end exclusive).
+        /// The deposit ledger: by patient (all when empty) and 登记时间 range (end exclusive); with
+        /// withPatient also the patient's name and case number.
         /// </summary>
         [Action("PreCharge/GetInfosDT2")]
         public static object GetPreCharges(Req r)
         {
-            string sql = "select " + PreChargeColumns + " from PreCharge where 隶属诊所 = ?";
+            string sql = "select " + PreChargeColumns + (r["withPatient"] == "true" ? ", (select 患者姓名 from 患者 p where p.患者编号 = PreCharge.患者ID"
+                + " and p.隶属诊所 = PreCharge.隶属诊所) as 患者姓名, 'ZB' || 患者ID as 病例号" : "") + " from PreCharge where 隶属诊所 = ?";
             List<object> args = new List<object> { r.Clinic };
             Filter(r, "患者ID", "患者ID = ?", ref sql, args);
             Filter(r, "起始日期", "登记时间 >= ?", ref sql, args);

@@ -56,8 +56,8 @@ namespace OralSystem.ViewModels
         /// </summary>
         public BaseEmployeePerformanceVM()
         {
-            SelectDoctor = EmployeeHelper.GetInitQueryEmployee();
             DoctorList = EmployeeHelper.GetDoctorList(true, false);
+            SelectDoctor = DoctorList[0];
         }
     }
 }

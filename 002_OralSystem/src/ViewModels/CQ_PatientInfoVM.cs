@@ -141,6 +141,8 @@ namespace OralSystem.ViewModels
         {
             InfoListTotal = CommonQueryHelper.GetPatientInfoList();
             InfoList = InfoListTotal.ToList();
+            PatientSourceList = new ObservableCollection<string>(new[] { "全部" }.Concat(InfoListTotal.Select(p => p.PatientInfo.BaseInfo.Source)
+                .Where(s => !string.IsNullOrEmpty(s)).Distinct()));
         }
 
         /// <summary>

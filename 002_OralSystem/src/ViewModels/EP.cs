@@ -11,11 +11,37 @@ namespace OralSystem.ViewModels
     /// <summary>
     /// 按收费方式统计
     /// </summary>
-    public class EP_ChargeTypeVM : CustomViewModelBase
+    public class EP_ChargeTypeVM : BaseSatisticsVM
     {
+        private ObservableCollection<TypeChargeMappingModel> _infoList;
+        public ObservableCollection<TypeChargeMappingModel> InfoList
+        {
+            get
+            {
+                return _infoList;
+            }
+            set
+            {
+                _infoList = value;
+                RaisePropertyChanged("InfoList");
+            }
+        }
+
+        protected override void QueryCommandCallback(Window obj)
+        {
+            base.QueryCommandCallback(obj);
+            if (SelectDoctor != null)
+            {
+                InfoList = ChargeHelper.GetListInType_GroupByDoctorAndDate(StartTime, EndTime, SelectDoctor.ID.ToString());
+            }
+        }
+
         public EP_ChargeTypeVM()
         {
-
+            CanExportExccel = AuthorityHelper.ValidateAuthorityNoPrompt("导出统计的Excel");
+            DoctorList = EmployeeHelper.GetDoctorList(true, false);
+            SelectDoctor = DoctorList[0];
+            QueryCommandCallback(null);
         }
     }
 
@@ -52,8 +78,8 @@ namespace OralSystem.ViewModels
             // Export is allowed only with the export permission; it is checked once when the page
             // is built.
             CanExportExccel = AuthorityHelper.ValidateAuthorityNoPrompt("导出统计的Excel");
-            SelectDoctor = EmployeeHelper.GetInitQueryEmployee();
             DoctorList = EmployeeHelper.GetDoctorList(true, false);
+            SelectDoctor = DoctorList[0];
 
             // Runs the query once at construction so the grid is filled on open; a null window is
             // passed.
@@ -166,7 +192,7 @@ namespace OralSystem.ViewModels
                 BaseChartDataSource.Add(new BaseChartDataModel
                 {
                     DateTime = DateTimeHelper.ChangeDTStrToDateStr(item.Date),
-                    Value = item.TotalNumber
+                    Value = item.TotalPrice
                 });
             }
 

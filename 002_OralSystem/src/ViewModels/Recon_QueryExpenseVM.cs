@@ -56,7 +56,7 @@ namespace OralSystem.ViewModels
         private void InitCashierList()
         {
             CashierList = EmployeeHelper.GetCashierList(true,false);
-            SelectCashier = EmployeeHelper.GetInitQueryEmployee();
+            SelectCashier = CashierList[0];
         }
         private void InitInfoList()
         {
