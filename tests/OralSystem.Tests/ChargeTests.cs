@@ -88,6 +88,49 @@ namespace OralSystem.Tests
             Assert.Equal(0, ChargeHelper.GetLastOweFromDB());
         }
 
+        /// <summary>
+        /// The lines AddChargeInfoVM lists: the patient's unpaid disposal rows and prescription lines.
+        /// </summary>
+        private static ChargeDetailModel[] UnpaidLines()
+        {
+            return DisposalRecordHelper.GetDataListFromDB().Where(p => p.ChargeState == "未收费")
+                .Select(d => new ChargeDetailModel { RelationID_disposal = d.DisposalNum, Name = d.DisposalName, Price = d.DisposalPrice, Count = d.DisposalCount, TotalPrice = d.DisposalTotalPrice })
+                .Concat(PrescriptionHelper.GetDataListFromDB_Detail().Where(p => p.PrescriptionState == "未收费")
+                .Select(m => new ChargeDetailModel { RelationID_prescription = m.PrescriptionID, Name = m.Medicine.MedicineName, Price = m.Medicine.DefaultSalePrice, Count = m.MedicineCount, TotalPrice = m.TotalPrice }))
+                .ToArray();
+        }
+
+        [Fact]
+        public void NewChargeTakesTheUnpaidDisposalsAndMedicinesAndMarksThemCharged()
+        {
+            double patient = ++patients;
+            PrescriptionTests.SignInWithPatient(patient);
+            Assert.True(DisposalRecordHelper.InsertOrUpdate(new DisposalRecordModel
+            {
+                PatientEncode = patient, DisposalDateTimeStr = "2024-03-05 09:30:00", DisposalName = "补牙", DisposalPrice = 100, DisposalCount = 2, Doctor = EmployeeHelper.CurrentEmployee, TreatTime = "初诊"
+            }));
+            Assert.True(GoodsConfigHelper.InsertOrUpdate_config(new GoodsConfigModel { ModelType = "处方药品类", ModelName = "布洛芬", ModelPrice = 8, ModelUnit = "盒" }));
+            double prescription = PrescriptionHelper.InsertOrUpdata_Info(new PrescriptionInfoModel { Doctor = EmployeeHelper.CurrentEmployee, TotalPrice = 24, PrescriptionDatetimeStr = "2024-03-05 10:00:00" });
+            Assert.True(PrescriptionHelper.InsertDataToDB_Detail(new PrescriptionDetailModel { PrescriptionID = prescription, Medicine = MedicineHelper.GetDataListFromDB().Single(), MedicineCount = 3 }));
+
+            ChargeDetailModel[] lines = UnpaidLines();
+            Assert.Equal(new[] { "补牙:2:200", "布洛芬:3:24" }, lines.Select(l => l.Name + ":" + l.Count + ":" + l.TotalPrice));
+            ChargeModel charge = NewCharge(lines.Sum(l => l.TotalPrice), 0, 200);
+            foreach (ChargeDetailModel line in lines)
+            {
+                line.ChargeID = charge.ChargeID;
+                line.ChargeState = "正常收费";
+                Assert.True(ChargeHelper.Insert_detatil(line));
+                Assert.True(line.RelationID_disposal > 0 ? DisposalRecordHelper.UpdateChargeState(line.RelationID_disposal)
+                    : PrescriptionHelper.ChangeChargeState_Info(line.RelationID_prescription.ToString(), "正常收费"));
+            }
+
+            Assert.Empty(UnpaidLines());
+            Assert.Equal("补牙", DisposalRecordHelper.GetDataListFromDB().Single().DisposalName);
+            Assert.Equal(2, ChargeHelper.GetDataListFromDB_detail(charge.ChargeID).Count);
+            Assert.Equal(24, ChargeHelper.GetLastOweFromDB());
+        }
+
         [Fact]
         public void ChargeRootListsThePatientsChargesInTimeOrderWithTotals()
         {
