@@ -11,11 +11,6 @@ namespace OralSystem.Tests
     [Collection("Server")]
     public class CaseTests
     {
-        private static void SelectPatient(double number, string name)
-        {
-            PatientHelper.CurrentPatient = new PatientModel { BaseInfo = new PatientBaseInfoModel { PatientNum = number, Name = name } };
-        }
-
         private static CaseInfoModel NewCase(EmployeeModel doctor, string description)
         {
             return new CaseInfoModel
@@ -39,13 +34,13 @@ namespace OralSystem.Tests
         {
             Clinic.SignInNew();
             EmployeeModel doctor = EmployeeHelper.CurrentEmployee;
-            SelectPatient(1, "王一");
+            Clinic.SelectPatient(1, "王一");
             Assert.True(CaseHelper.InsertDataToDB_Info(NewCase(doctor, "牙痛")));
 
-            SelectPatient(2, "李二");
+            Clinic.SelectPatient(2, "李二");
             Assert.Empty(CaseHelper.GetDataListFromDB());
 
-            SelectPatient(1, "王一");
+            Clinic.SelectPatient(1, "王一");
             CaseInfoModel saved = Assert.Single(CaseHelper.GetDataListFromDB());
             Assert.Equal(new[] { "牙痛", "龋齿", "首次", "初诊", "2024-03-05 09:30:00", "王一" },
                 new[] { saved.Description, saved.Diagnose, saved.Remark, saved.TreatmentType, saved.CaseTime, saved.PatientName });
@@ -68,7 +63,7 @@ namespace OralSystem.Tests
         {
             Clinic.SignInNew();
             EmployeeModel me = EmployeeHelper.CurrentEmployee;
-            SelectPatient(1, "王一");
+            Clinic.SelectPatient(1, "王一");
             Assert.True(CaseHelper.InsertDataToDB_Info(NewCase(me, "本人")));
             Assert.True(CaseHelper.InsertDataToDB_Info(NewCase(new EmployeeModel { ID = me.ID + 1000, Name = "他人" }, "他人")));
             Assert.Equal(2, CaseHelper.GetDataListFromDB().Count);

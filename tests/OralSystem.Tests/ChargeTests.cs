@@ -18,7 +18,7 @@ namespace OralSystem.Tests
         {
             Clinic.SignInNew();
             double id = ++patients;
-            PatientHelper.CurrentPatient = new PatientModel { BaseInfo = new PatientBaseInfoModel { PatientNum = id, Name = "王五" } };
+            Clinic.SelectPatient(id, "王五");
             return id;
         }
 

@@ -11,11 +11,6 @@ namespace OralSystem.Tests
     [Collection("Server")]
     public class DisposalTests
     {
-        private static void SelectPatient(double id)
-        {
-            PatientHelper.CurrentPatient = new PatientModel { BaseInfo = new PatientBaseInfoModel { PatientNum = id } };
-        }
-
         private static DisposalRecordModel Row(double patient, string date, string name, double price, int count, EmployeeModel doctor = null)
         {
             return new DisposalRecordModel
@@ -29,7 +24,7 @@ namespace OralSystem.Tests
         public void SavedDayIsListedGroupedAndResavedInPlace()
         {
             Clinic.SignInNew();
-            SelectPatient(1);
+            Clinic.SelectPatient(1);
             Assert.True(DisposalRecordHelper.InsertOrUpdate(Row(1, "2024-03-05 09:30:00", "洁牙", 80.5, 2)));
             Assert.True(DisposalRecordHelper.InsertOrUpdate(Row(1, "2024-03-05 09:30:00", "补牙", 100, 1)));
             Assert.True(DisposalRecordHelper.InsertOrUpdate(Row(1, "2024-03-01 10:00:00", "拔牙", 50, 1)));
@@ -91,7 +86,7 @@ namespace OralSystem.Tests
         public void ChargeStateUpdateLeavesTheOtherColumns()
         {
             Clinic.SignInNew();
-            SelectPatient(3);
+            Clinic.SelectPatient(3);
             DisposalRecordModel row = Row(3, "2024-04-02 08:00:00", "根管治疗", 300, 1);
             row.DisposalRemark = "左上";
             row.TeethPositionEncode = "12";
@@ -110,7 +105,7 @@ namespace OralSystem.Tests
         public void SpecifiedDoctorRightListsOnlyOwnRecords()
         {
             Clinic.SignInNew();
-            SelectPatient(4);
+            Clinic.SelectPatient(4);
             Assert.True(DisposalRecordHelper.InsertOrUpdate(Row(4, "2024-05-01 09:00:00", "洁牙", 80, 1)));
             Assert.True(DisposalRecordHelper.InsertOrUpdate(Row(4, "2024-05-01 09:00:00", "补牙", 100, 1, new EmployeeModel { ID = 999, Name = "李医生" })));
             Assert.Equal(2, DisposalRecordHelper.GetDataListFromDB().Count);
@@ -127,7 +122,7 @@ namespace OralSystem.Tests
         public void AddedRowCountsInTheDayTotal()
         {
             Clinic.SignInNew();
-            SelectPatient(5);
+            Clinic.SelectPatient(5);
             var day = new DisposalInfoVM { DisposalInfoList = new ObservableCollection<DisposalRecordModel> { Row(5, "2024-06-01 09:00:00", "洁牙", 80, 1) } };
 
             day.AddCommand.Execute(null);

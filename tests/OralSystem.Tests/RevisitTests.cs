@@ -24,16 +24,11 @@ namespace OralSystem.Tests
             };
         }
 
-        private static void SelectPatient(double patient)
-        {
-            PatientHelper.CurrentPatient = new PatientModel { BaseInfo = new PatientBaseInfoModel { PatientNum = patient } };
-        }
-
         [Fact]
         public void RevisitOfThePatientIsAddedEditedAndDeleted()
         {
             Clinic.SignInNew();
-            SelectPatient(7);
+            Clinic.SelectPatient(7);
             Assert.True(RevisitHelper.InsertOrUpdate(NewRevisit(7, "王五", "2026-12-10", "未回访")));
             Assert.True(RevisitHelper.InsertOrUpdate(NewRevisit(8, "赵六", "2026-12-10", "未回访")));
 
@@ -48,9 +43,9 @@ namespace OralSystem.Tests
             Assert.Equal(saved.RevisitID, edited.RevisitID);
             Assert.Equal("恢复良好", edited.revisit_result);
 
-            SelectPatient(8);
+            Clinic.SelectPatient(8);
             Assert.True(RevisitHelper.Delete(edited.RevisitID.ToString(), edited.PatientEncode.ToString()));
-            SelectPatient(7);
+            Clinic.SelectPatient(7);
             Assert.Empty(RevisitHelper.GetDataListFromDB());
         }
 

@@ -78,6 +78,14 @@ namespace OralSystem.Tests
         }
 
         /// <summary>
+        /// The patient that selecting it in the patient lists makes current.
+        /// </summary>
+        public static void SelectPatient(double number, string name = null)
+        {
+            PatientHelper.CurrentPatient = new PatientModel { BaseInfo = new PatientBaseInfoModel { PatientNum = number, Name = name } };
+        }
+
+        /// <summary>
         /// A new clinic with its director signed in.
         /// </summary>
         public static string SignInNew()
