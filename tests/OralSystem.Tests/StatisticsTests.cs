@@ -194,7 +194,7 @@ namespace OralSystem.Tests
         }
 
         [Fact]
-        public void ChartHasOnePointPerDayOfTheRangeWithZeroForDaysWithoutData()
+        public void ChartHasOnePointPerDayOfTheRangeEndDayIncludedWithZeroForDaysWithoutData()
         {
             var source = new System.Collections.ObjectModel.ObservableCollection<BaseChartDataModel>
             {
@@ -202,7 +202,8 @@ namespace OralSystem.Tests
                 new BaseChartDataModel { DateTime = "2026-03-01", Value = 5 },
                 new BaseChartDataModel { DateTime = "2026-03-03", Value = 7 }
             };
-            var chart = ChartHelper.FillChartDataInPeriod(March1, March1.AddDays(3), source);
+            // The pages start at a time of day (now less a month); a picked end date is midnight.
+            var chart = ChartHelper.FillChartDataInPeriod(March1.AddHours(10), March1.AddDays(3), source);
             Assert.Equal(new[] { "2026-03-01 5", "2026-03-02 0", "2026-03-03 7", "2026-03-04 0" }, chart.Select(p => p.DateTime + " " + p.Value));
         }
     }

@@ -17,10 +17,9 @@ namespace OralSystem.Helpers
             // If either bound is null, the list is empty.
             if (startTime != null && endTime != null)
             {
-                // Days drops the time part of the span. For example, the 1st at 18:00 to the 3rd
-                // at 09:00 is 1 day 15 hours, which gives Days=1 and two entries. An end before
-                // the start gives an empty list.
-                int days = (endTime.Value - startTime.Value).Days;
+                // Whole days between the two dates, whatever their times: the 1st at 18:00 to the
+                // 3rd at 09:00 gives three entries. An end before the start gives an empty list.
+                int days = (endTime.Value.Date - startTime.Value.Date).Days;
                 for (int i = 0; i <= days; i++)
                 {
                     ret.Add(((DateTime)startTime).AddDays(i).ToString("yyyy-MM-dd"));
