@@ -138,6 +138,42 @@ namespace OralSystem.Tests
         }
 
         [Fact]
+        public void PatientChosenInTheListIsShownInTheMainWindowHeader()
+        {
+            Clinic.SignInNew();
+            AddPatient("张三", "13800000001");
+            AddPatient("李四", "13900000002");
+            PatientHelper.CurrentTreatInfo = null;
+            MainWindowVM main = new MainWindowVM();
+            AllPeopleVM2 vm = new AllPeopleVM2();
+            vm.TreeView_SelectedItemChanged_all.Execute(vm.TreeViewDatas.Single().PatientList[1]);
+            Assert.Equal("张三", main.CurrentPatient.Patient.BaseInfo.Name);
+        }
+
+        [Fact]
+        public void SavedPatientStaysCurrentAndAnAddedOneBecomesCurrent()
+        {
+            Clinic.SignInNew();
+            double first = AddPatient("张三", "13800000001");
+            AddPatient("李四", "13900000002");
+            PatientHelper.CurrentTreatInfo = null;
+            AllPeopleVM2 vm = new AllPeopleVM2();
+            vm.TreeView_SelectedItemChanged_all.Execute(vm.TreeViewDatas.Single().PatientList[1]);
+
+            // What SavePatientToDB posts, then sends when the save succeeded.
+            Assert.Equal("1", Post("Patient/InsertOrUpdate2", PatientForm(first.ToString(), "张三丰", "13800000001"))["a"]);
+            Messenger.Default.Send<string>(first.ToString(), AppMessageHelper.PatientMessageTypes.AddPatientCompleted);
+            Assert.Equal(first, vm.SelectedPatient.BaseInfo.PatientNum);
+            Assert.Equal("张三丰", PatientHelper.CurrentPatient.BaseInfo.Name);
+
+            // InsertPatientToDB sends null.
+            double third = AddPatient("王五", "13700000003");
+            Messenger.Default.Send<string>(null, AppMessageHelper.PatientMessageTypes.AddPatientCompleted);
+            Assert.Equal(third, vm.SelectedPatient.BaseInfo.PatientNum);
+            Assert.Equal(third, PatientHelper.CurrentPatient.BaseInfo.PatientNum);
+        }
+
+        [Fact]
         public void AvatarIsTheNewestUploadServedBackAndDefaultWhenNone()
         {
             Clinic.SignInNew();

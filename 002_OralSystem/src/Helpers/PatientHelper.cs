@@ -452,9 +452,9 @@ namespace OralSystem.Helpers
                 {
                     MessageBox.Show("保存患者成功！");
 
-                    // Saving raises the same AddPatientCompleted message as inserting, so
-                    // listeners cannot tell the two apart.
-                    Messenger.Default.Send<string>(null, AppMessageHelper.PatientMessageTypes.AddPatientCompleted);
+                    // Saving raises the same AddPatientCompleted message as inserting, with the
+                    // saved patient's number (an insert sends null).
+                    Messenger.Default.Send<string>(Patient.BaseInfo.PatientNum.ToString(), AppMessageHelper.PatientMessageTypes.AddPatientCompleted);
 
                     return true;
                 }

@@ -64,10 +64,11 @@ namespace OralSystem.ViewModels
         }
 
         /// <summary>
-        /// isAddOrDelete true means after an add or delete: the newest patient is selected. False
-        /// means start-up: the patient of the current treatment is kept when there is one.
+        /// isAddOrDelete true means after an add, an edit or a delete: the edited patient (number
+        /// savedNum) or else the newest patient is selected. False means start-up: the patient of
+        /// the current treatment is kept when there is one.
         /// </summary>
-        void InitTreeViewDataSource(bool isAddOrDelete)
+        void InitTreeViewDataSource(bool isAddOrDelete, string savedNum = null)
         {
             try
             {
@@ -83,7 +84,7 @@ namespace OralSystem.ViewModels
                 {
                     if (treeViewData.PatientList.Count > 0)
                     {
-                        SelectedPatient = treeViewData.PatientList[0];
+                        SelectedPatient = treeViewData.PatientList.FirstOrDefault(x => x.BaseInfo.PatientNum.ToString() == savedNum) ?? treeViewData.PatientList[0];
                         SelectedPatient.CanExcute = true;
                     }
                 }
@@ -295,10 +296,11 @@ namespace OralSystem.ViewModels
         /// </summary>
         public void SetMessage()
         {
-            // Any added patient rebuilds the whole tree and selects the newest patient.
+            // Any added or saved patient rebuilds the whole tree and selects the saved patient (p,
+            // its number) or, after an add (p null), the newest patient.
             Messenger.Default.Register<String>(this, AppMessageHelper.PatientMessageTypes.AddPatientCompleted, (p) =>
             {  //有人被添加时触发
-                InitTreeViewDataSource(true);
+                InitTreeViewDataSource(true, p);
             });
         }
 

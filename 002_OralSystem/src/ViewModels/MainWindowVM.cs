@@ -138,10 +138,11 @@ namespace OralSystem.ViewModels
         /// </summary>
         private void SetMessage()
         {
-            // Changing patient or visit elsewhere updates the patient shown in the main window header.
+            // Changing patient or visit elsewhere updates the patient shown in the main window header:
+            // ChangePatient carries the chosen patient.
             Messenger.Default.Register<object>(this, AppMessageHelper.PatientMessageTypes.ChangePatient, p =>
             {
-                CurrentPatient = PatientHelper.CurrentTreatInfo;
+                CurrentPatient = new TreatmentInfoModel { Patient = p as PatientModel };
             });
             Messenger.Default.Register<object>(this, AppMessageHelper.TreatmentInfoMessageTypes.SelectChangeed, p => CurrentPatient = PatientHelper.CurrentTreatInfo);
         }
