@@ -179,6 +179,7 @@ namespace OralSystem.ViewModels
                             {
                                 EditChargeInfoVM vm = new EditChargeInfoVM();
                                 vm.SelectChargeModel = model;
+                                vm.ChargeTime = DateTimeHelper.ChangeDTStrToTimeStr(model.ChargeTimeStr);
                                 vm.ChargeDetailList = ChargeHelper.GetDataListFromDB_detail(model.ChargeID);
 
                                 ViewBaseHelper.UIVisualService.ShowDialog("ChargeInfoView", vm);

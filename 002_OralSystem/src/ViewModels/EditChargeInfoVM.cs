@@ -16,6 +16,11 @@ namespace OralSystem.ViewModels
             IsEdit = true;
         }
 
+        /// <summary>
+        /// The time of day the charge was saved with: the date picker gives back the date alone.
+        /// </summary>
+        public string ChargeTime { get; set; }
+
         private void UpdatePrecharge()
         {
             if(SelectChargeModel.UsePrecharge!=null)
@@ -52,6 +57,7 @@ namespace OralSystem.ViewModels
             if (SelectChargeModel != null && ValidationInpput())
             {
                 UpdatePrecharge();
+                SelectChargeModel.ChargeTimeStr = DateTimeHelper.ChangeDTStrToDateStr(SelectChargeModel.ChargeTimeStr) + " " + ChargeTime;
                 // A charge with zero cost but a positive payment is recorded as a debt repayment,
                 // otherwise as a normal charge.
                 SelectChargeModel.ChargeState = "正常收费";
