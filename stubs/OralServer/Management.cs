@@ -168,7 +168,7 @@ order by e.ExpendDate, e.ID", r.Clinic, r.Day("StartDate"), r.Day("StartDate"), 
         {
             Dictionary<string, object> fields = r.Fields(ExpendFields);
             fields["ExpendDate"] = r.Day("ExpendDate") ?? Req.Text(System.DateTime.Now).Substring(0, 10);
-            if (!fields.ContainsKey("Expend"))
+            if (!r.Has("Expend"))
             {
                 fields["Expend"] = "0";
             }

@@ -53,11 +53,12 @@ namespace OralServer
         }
 
         /// <summary>
-        /// The posted, non-empty values among the given keys: the columns of a partial update.
+        /// The posted values among the given keys, an empty one as null: the columns of an update
+        /// (a key not posted stays as it is, an empty one clears its column).
         /// </summary>
         public Dictionary<string, object> Fields(params string[] keys)
         {
-            return keys.Where(Has).ToDictionary(k => k, k => (object)this[k]);
+            return keys.Where(k => this[k] != null).ToDictionary(k => k, k => Has(k) ? (object)this[k] : null);
         }
 
         /// <summary>

@@ -294,7 +294,7 @@ create table if not exists 药品信息 (药品编号 integer primary key, 隶�
             }
             Dictionary<string, object> fields = PatientDates(r);
             fields["隶属诊所"] = r.Clinic;
-            if (!fields.ContainsKey("登记时间"))
+            if (!r.Has("登记时间"))
             {
                 fields["登记时间"] = Req.Text(DateTime.Now).Substring(0, 10);
             }
@@ -471,11 +471,11 @@ where (? is null or e.物品ID = ?) and ifnull(g.名称, '') like ? order by g.�
         }
 
         /// <summary>
-        /// The posted non-empty fields of map ("name:column" or "name") by column.
+        /// The posted fields of map ("name:column" or "name") by column, an empty one as null (as Req.Fields).
         /// </summary>
         private static Dictionary<string, object> Posted(Req r, string[] map)
         {
-            return map.Select(m => m.Split(':')).Where(m => r.Has(m[0])).ToDictionary(m => m[m.Length - 1], m => (object)r[m[0]]);
+            return map.Select(m => m.Split(':')).Where(m => r[m[0]] != null).ToDictionary(m => m[m.Length - 1], m => (object)Given(r, m[0]));
         }
 
         // The side table's 登记时间 from the first ? to the second (days, both when given).
@@ -497,7 +497,7 @@ where (? is null or e.物品ID = ?) and ifnull(g.名称, '') like ? order by g.�
         private static Dictionary<string, object> PatientDates(Req r)
         {
             Dictionary<string, object> fields = r.Fields(PatientFields);
-            foreach (string day in new[] { "登记时间", "出生年月" }.Where(r.Has))
+            foreach (string day in new[] { "登记时间", "出生年月" }.Where(d => r[d] != null))
             {
                 fields[day] = r.Day(day);
             }
@@ -519,7 +519,7 @@ where (? is null or e.物品ID = ?) and ifnull(g.名称, '') like ? order by g.�
         private static object ChangeWithSide(Req r, string table, string idColumn, string[] map, string side, string key, string extra)
         {
             int rows = r.Db.Update(table, Posted(r, map), idColumn + " = ? and 隶属诊所 = ?", r[key], r.Clinic);
-            if (rows > 0 && r.Has(extra))
+            if (rows > 0 && r[extra] != null)
             {
                 r.Db.Exec("insert or ignore into " + side + " (" + key + ", 隶属诊所) values (?, ?)", r[key], r.Clinic);
                 r.Db.Exec("update " + side + " set " + extra + " = ? where " + key + " = ?", r[extra], r[key]);

@@ -10,7 +10,7 @@ namespace OralSystem.Tests
     public class ManagementTests
     {
         [Fact]
-        public void ClinicRemarkComesBackAndSurvivesTheNextSave()
+        public void ClinicRemarkComesBackSurvivesTheNextSaveAndStaysClearedOnceCleared()
         {
             Clinic.SignInNew();
             HospitalModel clinic = HospitalHelper.GetInfoFromDB();
@@ -27,6 +27,12 @@ namespace OralSystem.Tests
             Assert.Equal("新名称", clinic.Name);
             Assert.Equal("周一休息", clinic.Remark);
             Assert.Equal("测试路1号", clinic.Address);
+
+            clinic.Remark = "";
+            clinic.Phone = "";
+            Assert.True(HospitalHelper.Update(clinic));
+            clinic = HospitalHelper.GetInfoFromDB();
+            Assert.Equal(new[] { "", "", "新名称" }, new[] { clinic.Remark, clinic.Phone, clinic.Name });
         }
 
         [Fact]
