@@ -361,7 +361,7 @@ create table if not exists 药品信息 (药品编号 integer primary key, 隶�
 
         /// <summary>
         /// Records a disposal item of the clinic (处置编号) done for one of its patients as a disposal record
-        /// of the patient (DisposalInfo): 数量 (1), 金额 (price × 数量), 医生编号, 处置日期 (now), 备注.
+        /// of the patient (DisposalInfo): 数量 (1), 金额 (price × 数量), 医生编号, 处置日期 (now), 备注; 未收费 as any new record.
         /// </summary>
         [Action("患者与处置记录/新增")]
         public static object AddPatientDisposal(Req r)
@@ -381,7 +381,7 @@ create table if not exists 药品信息 (药品编号 integer primary key, 隶�
             {
                 { "隶属诊所", r.Clinic }, { "患者ID", r["患者编号"] }, { "处置日期", r.Date("处置日期") ?? Req.Text(DateTime.Now) },
                 { "处置名称", item.Rows[0]["处置名称"] }, { "处置说明", Given(r, "备注") }, { "处置单价", item.Rows[0]["价格"] }, { "处置数量", count },
-                { "处置总价", Given(r, "金额") ?? Reply.Cell(total) }, { "费用类型", item.Rows[0]["费用类型"] }, { "处置医生ID", Given(r, "医生编号") ?? "0" },
+                { "处置总价", Given(r, "金额") ?? Reply.Cell(total) }, { "费用类型", item.Rows[0]["费用类型"] }, { "收费状态", "未收费" }, { "处置医生ID", Given(r, "医生编号") ?? "0" },
                 { "处置医生名称", r.Db.Scalar("select 姓名 from 员工 where ID = ? and 隶属诊所 = ?", r["医生编号"], r.Clinic) }
             }).ToString();
         }

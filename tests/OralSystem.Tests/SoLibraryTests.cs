@@ -157,6 +157,8 @@ namespace OralSystem.Tests
             Assert.Equal(record, done["处置记录ID"]);
             Assert.Equal("拔牙", done["处置名称"]);
             Assert.Equal("200", done["处置总价"]);
+            Clinic.SelectPatient(double.Parse(id));
+            Assert.Equal(record, DisposalRecordHelper.GetDataListFromDB().Single(d => d.ChargeState == "未收费").DisposalNum.ToString());
 
             Ok(so.患者信息.删除, "患者编号", id);
             Assert.Equal("记录不存在", Refused(so.患者信息.获取患者姓名, "患者编号", id));
