@@ -140,7 +140,13 @@ order by k, 角色名称, 功能权限ID", r.Clinic));
         [Action("DisposalConfig/InsertOrUpdate")]
         public static object SaveDisposalItem(Req r)
         {
-            return Save(r, "DisposalConfig", "处置ID", IdOf(r, "处置ID"), r.Fields(DisposalFields));
+            string id = IdOf(r, "处置ID");
+            object reply = Save(r, "DisposalConfig", "处置ID", id, r.Fields(DisposalFields));
+            if (id == null)
+            {
+                SoLibrary.AddSide(r, "处置与收费", "处置编号");
+            }
+            return reply;
         }
 
         [Action("DisposalConfig/Delete")]

@@ -516,6 +516,14 @@ where (? is null or e.物品ID = ?) and ifnull(g.名称, '') like ? order by g.�
             return id.ToString();
         }
 
+        /// <summary>
+        /// Gives the row just inserted into a shared table by another tab its side row, set up now.
+        /// </summary>
+        internal static void AddSide(Req r, string side, string key)
+        {
+            r.Db.Exec("insert into " + side + " (" + key + ", 隶属诊所, 登记时间) values (last_insert_rowid(), ?, ?)", r.Clinic, Req.Text(DateTime.Now));
+        }
+
         private static object ChangeWithSide(Req r, string table, string idColumn, string[] map, string side, string key, string extra)
         {
             int rows = r.Db.Update(table, Posted(r, map), idColumn + " = ? and 隶属诊所 = ?", r[key], r.Clinic);

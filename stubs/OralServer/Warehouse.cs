@@ -85,7 +85,12 @@ create table if not exists WarehouseCheck (隶属诊所 text, GoodsID text, Batc
             {
                 return Reply.Fail("物品名称不能为空");
             }
-            return Save(r, "GoodsConfig", null, "类型", "名称", "NameLogogram", "规格", "单位", "价格", "最低报警数量", "使用方法", "备注");
+            object reply = Save(r, "GoodsConfig", null, "类型", "名称", "NameLogogram", "规格", "单位", "价格", "最低报警数量", "使用方法", "备注");
+            if (IsNew(r["ID"]))
+            {
+                SoLibrary.AddSide(r, "药品信息", "药品编号");
+            }
+            return reply;
         }
 
         /// <summary>

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Data;
 using System.Linq;
 using OralSystem.Helpers;
+using OralSystem.Models;
 using Xunit;
 
 namespace OralSystem.Tests
@@ -75,7 +76,7 @@ namespace OralSystem.Tests
             Assert.Equal("洁牙,补牙", Ok(so.处置类型.获取str));
 
             string item = Ok(so.处置与收费.新增, "处置代码", "J01", "处置类型", "洁牙", "处置名称", "超声洁牙", "费用类型", "治疗费", "计费方式", "按次", "价格", "200", "单位", "次");
-            Ok(so.处置与收费.新增, "处置类型", "补牙", "处置名称", "树脂补牙", "价格", "300");
+            Assert.True(DisposalConfigHelper.UpdateOrInsert_config(new DisposalConfigModel { DisposalType = "补牙", DisposalName = "树脂补牙", DisposalPrice = 300 }));
             Assert.Equal("处置名称不能为空", Refused(so.处置与收费.新增, "处置类型", "补牙"));
 
             DataRow row = Table(so.处置与收费.获取, "处置类型", "洁牙", "处置名称", "").Rows.Cast<DataRow>().Single();
@@ -106,7 +107,7 @@ namespace OralSystem.Tests
             Clinic.SignInNew();
             Assert.Equal("药品名称不能为空", Refused(so.药品信息.新增, "分类名称", "西药"));
             string id = Ok(so.药品信息.新增, "分类名称", "西药", "药品代码", "AMX", "药品名称", "阿莫西林", "规格型号", "0.25g*24", "默认售价", "18.5", "单位", "盒");
-            Ok(so.药品信息.新增, "分类名称", "中药", "药品名称", "板蓝根");
+            Assert.True(GoodsConfigHelper.InsertOrUpdate_config(new GoodsConfigModel { ModelType = "中药", ModelName = "板蓝根" }));
             Assert.Equal("阿莫西林", GoodsConfigHelper.GetDataListFromDB_config("西药").Single().ModelName);
 
             DataRow row = Table(so.药品信息.获取dt, "分类名称", "西药", "药品名称", "莫西", "riqi1", "", "riqi2", "").Rows.Cast<DataRow>().Single();
@@ -126,7 +127,7 @@ namespace OralSystem.Tests
             Assert.Equal("15", stock["采购单价"]);
 
             Ok(so.药品信息.删除, "药品编号", id);
-            Assert.Equal(new[] { "板蓝根" }, Table(so.药品信息.获取dt).Rows.Cast<DataRow>().Select(r => r["药品名称"].ToString()));
+            Assert.Equal(new[] { "板蓝根" }, Table(so.药品信息.获取dt, "riqi1", DateTime.Today.ToString("yyyy-MM-dd"), "riqi2", "").Rows.Cast<DataRow>().Select(r => r["药品名称"].ToString()));
         }
 
         [Fact]
