@@ -181,6 +181,9 @@ create table if not exists ChargeType (类型ID integer primary key autoincremen
             return Reply.Table(r.Db.Query("select 类型ID, 类型名称 from ChargeType where 隶属诊所 = ? order by 类型ID", r.Clinic));
         }
 
+        /// <summary>
+        /// Disposal items name their charge type, so a renamed type takes its items along.
+        /// </summary>
         [Action("ChargeType/InsertOrUpdate")]
         public static object InsertOrUpdateChargeType(Req r)
         {
@@ -189,6 +192,8 @@ create table if not exists ChargeType (类型ID integer primary key autoincremen
                 r.Db.Insert("ChargeType", new Dictionary<string, object> { { "隶属诊所", r.Clinic }, { "类型名称", r["类型名称"] } });
                 return Reply.Ok();
             }
+            r.Db.Exec("update DisposalConfig set 费用类型 = ? where 隶属诊所 = ? and 费用类型 = (select 类型名称 from ChargeType where 类型ID = ? and 隶属诊所 = ?)",
+                r["类型名称"], r.Clinic, r["类型ID"], r.Clinic);
             int rows = r.Db.Exec("update ChargeType set 类型名称 = ? where 类型ID = ? and 隶属诊所 = ?", r["类型名称"], r["类型ID"], r.Clinic);
             return rows > 0 ? Reply.Ok() : Reply.Fail("收费类型不存在");
         }

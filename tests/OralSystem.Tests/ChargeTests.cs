@@ -272,17 +272,19 @@ namespace OralSystem.Tests
         }
 
         [Fact]
-        public void ChargeTypesAreAddedAndRenamedBesideThePlaceholder()
+        public void ChargeTypesAreAddedAndRenamedBesideThePlaceholderAndTakeTheirItemsAlong()
         {
             Clinic.SignInNew();
             Assert.True(ChargeConfigHelper.UpdateOrInsert_type(new ChargeTypeConfigModel { TypeName = "检查费" }));
             var types = ChargeConfigHelper.GetDataListFromDB_type();
             Assert.Equal(new[] { "检查费", "默认类型" }, types.Select(t => t.TypeName));
             Assert.True(types[0].TypeID > 0);
+            Assert.True(DisposalConfigHelper.UpdateOrInsert_config(new DisposalConfigModel { DisposalName = "拍片", ChargeType = "检查费" }));
 
             types[0].TypeName = "材料费";
             Assert.True(ChargeConfigHelper.UpdateOrInsert_type(types[0]));
             Assert.Equal(new[] { "材料费", "默认类型" }, ChargeConfigHelper.GetDataListFromDB_type().Select(t => t.TypeName));
+            Assert.Equal("材料费", DisposalConfigHelper.GetDataListFromDB_config().Single().ChargeType);
         }
     }
 }
