@@ -97,13 +97,13 @@ create table if not exists PrescriptionDetail (处方明细 integer primary key 
 
         /// <summary>
         /// The lines of the patient's prescriptions (of one doctor when 医师ID is given, of one
-        /// prescription when 处方ID is given), with the columns of their goods.
+        /// prescription when 处方ID is given), with the columns of their goods; 备注 is the line's own.
         /// </summary>
         [Action("PrescriptionDetail/GetPrescriptionDetailDT")]
         public static object GetLines(Req r)
         {
             return Reply.Table(r.Db.Query("select d.处方ID, coalesce(nullif(d.数量, ''), '0') as 数量, coalesce(nullif(d.金额, ''), '0') as 金额, d.收费状态, " +
-                "g.名称, coalesce(nullif(g.价格, ''), '0') as 价格, d.药品ID, g.单位, g.规格, g.使用方法, g.备注 " +
+                "g.名称, coalesce(nullif(g.价格, ''), '0') as 价格, d.药品ID, g.单位, g.规格, g.使用方法, d.备注 " +
                 "from PrescriptionDetail d join PrescriptionInfo p on p.处方ID = d.处方ID left join GoodsConfig g on g.ID = d.药品ID " +
                 "where p.隶属诊所 = ? and p.患者ID = ? and (? = '' or p.医师ID = ?) and (? = '' or d.处方ID = ?) order by d.处方ID, d.处方明细",
                 r.Clinic, r["患者ID"], r["医师ID"] ?? "", r["医师ID"], r["处方ID"] ?? "", r["处方ID"]));

@@ -78,9 +78,9 @@ namespace OralSystem.Tests
             return MedicineHelper.GetDataListFromDB();
         }
 
-        private static void AddLine(double prescriptionId, MedicineModel medicine, int count)
+        private static void AddLine(double prescriptionId, MedicineModel medicine, int count, string remark = "")
         {
-            Assert.True(PrescriptionHelper.InsertDataToDB_Detail(new PrescriptionDetailModel { PrescriptionID = prescriptionId, Medicine = medicine, MedicineCount = count }));
+            Assert.True(PrescriptionHelper.InsertDataToDB_Detail(new PrescriptionDetailModel { PrescriptionID = prescriptionId, Medicine = medicine, MedicineCount = count, Remark = remark }));
         }
 
         [Fact]
@@ -91,7 +91,7 @@ namespace OralSystem.Tests
             Assert.Equal(new[] { "阿莫西林", "布洛芬" }, medicines.Select(m => m.MedicineName));
             Assert.Equal(12.5, medicines[0].DefaultSalePrice);
             double id = PrescriptionHelper.InsertOrUpdata_Info(Header("", 33, "2024-03-01 10:30:00"));
-            AddLine(id, medicines[0], 2);
+            AddLine(id, medicines[0], 2, "睡前");
             AddLine(id, medicines[1], 1);
             double other = PrescriptionHelper.InsertOrUpdata_Info(Header("", 8, "2024-03-02 10:30:00"));
             AddLine(other, medicines[1], 1);
@@ -100,7 +100,7 @@ namespace OralSystem.Tests
             Assert.Equal(new[] { "阿莫西林", "布洛芬" }, lines.Select(l => l.Medicine.MedicineName));
             PrescriptionDetailModel line = lines[0];
             Assert.Equal(new object[] { id, 2, 25.0, "未收费" }, new object[] { line.PrescriptionID, line.MedicineCount, line.TotalPrice, line.PrescriptionState });
-            Assert.Equal(new[] { medicines[0].MedicineEncode, "盒", "10片", "口服", "饭后" },
+            Assert.Equal(new[] { medicines[0].MedicineEncode, "盒", "10片", "口服", "睡前" },
                 new[] { line.Medicine.MedicineEncode, line.Medicine.Unit, line.Medicine.Specifications, line.Medicine.DirectionForUse, line.Medicine.Remark });
             Assert.Equal(3, PrescriptionHelper.GetDataListFromDB_Detail().Count);
 
