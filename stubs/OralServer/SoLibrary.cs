@@ -294,7 +294,7 @@ create table if not exists 药品信息 (药品编号 integer primary key, 隶�
             }
             Dictionary<string, object> fields = PatientDates(r);
             fields["隶属诊所"] = r.Clinic;
-            if (!fields.ContainsKey("登记时间"))
+            if (!r.Has("登记时间"))
             {
                 fields["登记时间"] = Req.Text(DateTime.Now).Substring(0, 10);
             }
@@ -361,7 +361,7 @@ create table if not exists 药品信息 (药品编号 integer primary key, 隶�
 
         /// <summary>
         /// Records a disposal item of the clinic (处置编号) done for one of its patients as a disposal record
-        /// of the patient (DisposalInfo): 数量 (1), 金额 (price × 数量), 医生编号, 处置日期 (now), 备注.
+        /// of the patient (DisposalInfo): 数量 (1), 金额 (price × 数量), 医生编号, 处置日期 (now), 备注; 未收费 as any new record.
         /// </summary>
         [Action("患者与处置记录/新增")]
         public static object AddPatientDisposal(Req r)
@@ -381,7 +381,7 @@ create table if not exists 药品信息 (药品编号 integer primary key, 隶�
             {
                 { "隶属诊所", r.Clinic }, { "患者ID", r["患者编号"] }, { "处置日期", r.Date("处置日期") ?? Req.Text(DateTime.Now) },
                 { "处置名称", item.Rows[0]["处置名称"] }, { "处置说明", Given(r, "备注") }, { "处置单价", item.Rows[0]["价格"] }, { "处置数量", count },
-                { "处置总价", Given(r, "金额") ?? Reply.Cell(total) }, { "费用类型", item.Rows[0]["费用类型"] }, { "处置医生ID", Given(r, "医生编号") ?? "0" },
+                { "处置总价", Given(r, "金额") ?? Reply.Cell(total) }, { "费用类型", item.Rows[0]["费用类型"] }, { "收费状态", "未收费" }, { "处置医生ID", Given(r, "医生编号") ?? "0" },
                 { "处置医生名称", r.Db.Scalar("select 姓名 from 员工 where ID = ? and 隶属诊所 = ?", r["医生编号"], r.Clinic) }
             }).ToString();
         }
@@ -471,11 +471,11 @@ where (? is null or e.物品ID = ?) and ifnull(g.名称, '') like ? order by g.�
         }
 
         /// <summary>
-        /// The posted non-empty fields of map ("name:column" or "name") by column.
+        /// The posted fields of map ("name:column" or "name") by column, an empty one as null (as Req.Fields).
         /// </summary>
         private static Dictionary<string, object> Posted(Req r, string[] map)
         {
-            return map.Select(m => m.Split(':')).Where(m => r.Has(m[0])).ToDictionary(m => m[m.Length - 1], m => (object)r[m[0]]);
+            return map.Select(m => m.Split(':')).Where(m => r[m[0]] != null).ToDictionary(m => m[m.Length - 1], m => (object)Given(r, m[0]));
         }
 
         // The side table's 登记时间 from the first ? to the second (days, both when given).
@@ -497,7 +497,7 @@ where (? is null or e.物品ID = ?) and ifnull(g.名称, '') like ? order by g.�
         private static Dictionary<string, object> PatientDates(Req r)
         {
             Dictionary<string, object> fields = r.Fields(PatientFields);
-            foreach (string day in new[] { "登记时间", "出生年月" }.Where(r.Has))
+            foreach (string day in new[] { "登记时间", "出生年月" }.Where(d => r[d] != null))
             {
                 fields[day] = r.Day(day);
             }
@@ -516,10 +516,18 @@ where (? is null or e.物品ID = ?) and ifnull(g.名称, '') like ? order by g.�
             return id.ToString();
         }
 
+        /// <summary>
+        /// Gives the row just inserted into a shared table by another tab its side row, set up now.
+        /// </summary>
+        internal static void AddSide(Req r, string side, string key)
+        {
+            r.Db.Exec("insert into " + side + " (" + key + ", 隶属诊所, 登记时间) values (last_insert_rowid(), ?, ?)", r.Clinic, Req.Text(DateTime.Now));
+        }
+
         private static object ChangeWithSide(Req r, string table, string idColumn, string[] map, string side, string key, string extra)
         {
             int rows = r.Db.Update(table, Posted(r, map), idColumn + " = ? and 隶属诊所 = ?", r[key], r.Clinic);
-            if (rows > 0 && r.Has(extra))
+            if (rows > 0 && r[extra] != null)
             {
                 r.Db.Exec("insert or ignore into " + side + " (" + key + ", 隶属诊所) values (?, ?)", r[key], r.Clinic);
                 r.Db.Exec("update " + side + " set " + extra + " = ? where " + key + " = ?", r[extra], r[key]);
