@@ -101,7 +101,7 @@ namespace OralSystem.Tests
             PrescriptionDetailModel line = lines[0];
             Assert.Equal(new object[] { id, 2, 25.0, "未收费" }, new object[] { line.PrescriptionID, line.MedicineCount, line.TotalPrice, line.PrescriptionState });
             Assert.Equal(new[] { medicines[0].MedicineEncode, "盒", "10片", "口服", "睡前" },
-                new[] { line.Medicine.MedicineEncode, line.Medicine.Unit, line.Medicine.Specifications, line.Medicine.DirectionForUse, line.Medicine.Remark });
+                new[] { line.Medicine.MedicineEncode, line.Medicine.Unit, line.Medicine.Specifications, line.Medicine.DirectionForUse, line.Remark });
             Assert.Equal(3, PrescriptionHelper.GetDataListFromDB_Detail().Count);
 
             PrescriptionInfoModel header = PrescriptionHelper.GetDataListFromDB().Single(p => p.PrescriptionID == id);

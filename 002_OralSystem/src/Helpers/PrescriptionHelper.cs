@@ -233,7 +233,8 @@ namespace OralSystem.Helpers
                             { "处方ID", "PrescriptionID"},
                             { "数量", "MedicineCount"},
                             { "金额", "TotalPrice"},
-                            { "收费状态", "PrescriptionState" }
+                            { "收费状态", "PrescriptionState" },
+                            { "备注", "Remark" }
                         };
                         foreach (DictionaryEntry ht in dataTableColumnModel)
                         {
@@ -252,8 +253,7 @@ namespace OralSystem.Helpers
                             { "药品ID", "MedicineEncode"},
                             { "单位", "Unit"},
                             { "规格", "Specifications" },
-                            { "使用方法", "DirectionForUse" },
-                            { "备注", "Remark" }
+                            { "使用方法", "DirectionForUse" }
 
                         };
                         foreach (DictionaryEntry ht in dataTableColumnModel_info)
