@@ -107,7 +107,7 @@ namespace OralSystem.Views
             Boolean? dialogResult= g.ShowDialog();
             if (!dialogResult == true)
             {
-                this.cha();
+                this.cham();
             }
         }
     }
