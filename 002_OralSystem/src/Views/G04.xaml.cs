@@ -39,6 +39,7 @@ namespace OralSystem.Views
             if (b0["a"].ToString() == "1")
             {
                 DataTable dt = w.转dt(b0["b"].ToString());
+                处置.ItemsSource = null;
                 if (dt.Rows.Count > 0)
                 {
                     b.a(处置, dt);
