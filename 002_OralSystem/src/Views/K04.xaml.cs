@@ -48,6 +48,7 @@ namespace OralSystem.Views
             if (rescode == "1")
             {
                 DataTable dt = w.转dt(ht1["b"].ToString());
+                g1.ItemsSource = null;
                 if (dt.Rows.Count > 0)
                 {
                     b.a(g1, dt);
