@@ -128,8 +128,7 @@ namespace OralSystem.ViewModels
                     return;//不执行后续操作
                 }
 
-                // Example: an entry of 50 is saved as -50. If the insert fails, the model keeps
-                // -50 and a second save is rejected by the check above.
+                // Example: an entry of 50 is saved as -50; a failed insert turns it back to 50.
                 if (this.SelectChargeModel.ChargeState.Contains("退费"))//退费时 金额为负数
                 {
                     this.SelectChargeModel.TotalPay = -this.SelectChargeModel.TotalPay;
@@ -149,6 +148,10 @@ namespace OralSystem.ViewModels
                     //关闭窗体
                     (obj as Window).Close();
 
+                }
+                else if (this.SelectChargeModel.ChargeState.Contains("退费"))
+                {
+                    this.SelectChargeModel.TotalPay = -this.SelectChargeModel.TotalPay;
                 }
 
             }
