@@ -137,6 +137,12 @@ namespace OralSystem.ViewModels
                         (() =>
                         {
                             var resultList = new List<bool>();
+                            // A record without a name stops the save before any record is stored.
+                            if (DisposalInfoList.Any(i => string.IsNullOrEmpty(i.DisposalName)))
+                            {
+                                AppPromptHelper.Prompt("请选择处置项目");
+                                return;
+                            }
                             foreach (var item in DisposalInfoList)
                             {
                                 // The doctor and visit label shown above the list are stamped onto
@@ -150,9 +156,6 @@ namespace OralSystem.ViewModels
                                 }
                                 else
                                 {
-                                    // Stops at the first record without a name; records before it
-                                    // are already saved and their save messages sent, and the rest
-                                    // are skipped.
                                     AppPromptHelper.Prompt("请选择处置项目");
                                     return;
                                 }
