@@ -323,7 +323,11 @@ namespace OralSystem.ViewModels
         void InitSelectChargeModel()
         {
             // ThisCost is the sum of line totals, e.g. lines 50 and 30 give 80; with no lines it
-            // is 0.
+            // is 0. A failed base initialisation leaves no charge to fill.
+            if (SelectChargeModel == null)
+            {
+                return;
+            }
             double itemTotal = 0;
             foreach (var item in ChargeDetailList)
             {
@@ -391,6 +395,16 @@ namespace OralSystem.ViewModels
                         Messenger.Default.Send<object>(null, AppMessageHelper.ChargeMessageTypes.InsertCompleted);
                         AppPromptHelper.PromptSaveSuccessfully();
                         (obj as Window).Close();
+                    }
+                    else
+                    {
+                        // The deduction written above is taken back, so saving again does not
+                        // deduct it twice.
+                        if (SelectChargeModel.UsePrecharge != null && SelectChargeModel.UsePrecharge.PreChargeID > 0 && PreChargeHelper.Delete(SelectChargeModel.UsePrecharge.PreChargeID))
+                        {
+                            SelectChargeModel.UsePrecharge.PreChargeID = 0;
+                        }
+                        AppPromptHelper.PromptSaveFailed();
                     }
                 }
             }
