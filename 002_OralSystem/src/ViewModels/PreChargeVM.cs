@@ -142,16 +142,14 @@ namespace OralSystem.ViewModels
                         AppPromptHelper.PromptSaveSuccessfully();
                         //关闭窗体
                         (obj as Window).Close();
+                        // Only a saved entry is cleared; a failed one stays for another try.
+                        SelectChargeModel = new PreChargeModel();
                     }
                     else
                     {
                         //提示保存失败
                         AppPromptHelper.PromptSaveFailed();
                     }
-
-                    // Runs after both success and failure, so a failed entry is cleared from the
-                    // form.
-                    SelectChargeModel = new PreChargeModel();
                 }
                 else
                 {
