@@ -231,11 +231,19 @@ namespace OralSystem.ViewModels
 
         protected override void DeleteCommandCallback(object p)
         {
-            // Removes the role only from the on-screen list; nothing here deletes it from the
-            // database.
+            // A role exists only through its function rows, so saving it with none deletes it from
+            // the database; a new role with no name yet was never saved.
             if (p is AuthorityRoleModel)
             {
-                RoleList.Remove(p as AuthorityRoleModel);
+                AuthorityRoleModel role = p as AuthorityRoleModel;
+                if (string.IsNullOrEmpty(role.RoleName) || AuthorityHelper.Update(new AuthorityRoleModel() { RoleName = role.RoleName, FunctionModelList = new ObservableCollection<AuthorityFunctionModel>() }))
+                {
+                    RoleList.Remove(role);
+                }
+                else
+                {
+                    AppPromptHelper.DeleteFailed();
+                }
             }
         }
 
