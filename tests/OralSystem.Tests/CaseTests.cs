@@ -122,8 +122,11 @@ namespace OralSystem.Tests
             TwoLevelTreeView caries = vm.TreeViewInfoList[0].TwoLevelTreeViewList[0];
 
             vm.AddNextLevelCommand.Execute(caries);
-            CaseTemplateConfigModel added = caries.ThreeLevelTreeViewList.Single(p => p.TemplateName == "新增");
+            vm.AddNextLevelCommand.Execute(caries);
+            CaseTemplateConfigModel added = caries.ThreeLevelTreeViewList.First(p => p.TemplateName == "新增");
             Assert.Equal(0, added.TemplateID);
+            vm.SelectedItemChangedCommand.Execute(added);
+            Assert.Same(added, vm.CurrentInfoModel);
             added.Diagnose = "深龋";
             caries.TwoLevelName = "龋齿";
             CaseTemplateConfigModel shallow = Template(vm, "牙体", "龋齿", "浅龋");

@@ -188,10 +188,10 @@ namespace OralSystem.ViewModels
                                         foreach (CaseTemplateConfigModel info in twoLevelTreeView.ThreeLevelTreeViewList)
                                         {
                                             // Found by TemplateID, so the editor is bound to the
-                                            // tree's own instance and not to the event argument.
-                                            // New templates that share an unset ID can all match,
-                                            // and the last one found wins.
-                                            if (info.TemplateID == (p as CaseTemplateConfigModel).TemplateID)
+                                            // tree's own instance and not to the event argument;
+                                            // a new template, whose ID is still unset, only as
+                                            // itself.
+                                            if (info == p || (info.TemplateID > 0 && info.TemplateID == (p as CaseTemplateConfigModel).TemplateID))
                                             {
                                                 CurrentInfoModel = info;
                                                 CurrentInfoModel.IsSelected = true;
@@ -492,15 +492,21 @@ namespace OralSystem.ViewModels
                     _saveSingleCommand = new RelayCommand<object>(
                         p =>
                         {
-                            // Only a changed template is saved. The tree is reloaded whether or
-                            // not the save worked, so edits that failed to save are discarded.
+                            // Only a changed template is saved. A new one is inserted for the key it
+                            // gets back, so the tree is not reloaded and the other templates keep
+                            // their unsaved edits.
                             if (CurrentInfoModel != null && CurrentInfoModel.IsChanged)
                             {
-                                if (CaseTemplateConfigHelper.UpdateOrInsert(CurrentInfoModel))
+                                string newID = CurrentInfoModel.TemplateID > 0 ? null : CaseTemplateConfigHelper.InsertDataToDB_Info(CurrentInfoModel);
+                                if (newID == null ? CaseTemplateConfigHelper.UpdateOrInsert(CurrentInfoModel) : newID != string.Empty)
                                 {
+                                    if (newID != null)
+                                    {
+                                        CurrentInfoModel.TemplateID = Convert.ToDouble(newID);
+                                    }
+                                    CurrentInfoModel.IsChanged = false;
                                     AppPromptHelper.PromptSaveSuccessfully();
                                 }
-                                InitDataSource();
                             }
                         }
                         );
