@@ -5,7 +5,9 @@ namespace OralSystem.ViewModels
     public class KufangVM : WorkspaceViewModel
     {
         public KufangVM()
-        { }
+        {
+            Index = 0;
+        }
         private WorkspaceViewModel content;
 
         public WorkspaceViewModel Content
@@ -32,6 +34,7 @@ namespace OralSystem.ViewModels
                 switch (Index)
                 {
                     case 0:
+                        Content = new K01VM();
                         break;
                     case 1:
                         Content = new K02VM();
