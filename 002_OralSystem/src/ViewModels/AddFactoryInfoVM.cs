@@ -200,6 +200,9 @@ namespace OralSystem.ViewModels
                         }
                         else
                         {
+                            // The order is taken back, so saving again does not file it twice.
+                            FactoryHelper.DeleteDataFromDB_detail(factoryEncode);
+                            FactoryHelper.DeleteDataFromDB_Info(factoryEncode);
                             AppPromptHelper.PromptSaveFailed();
                         }
                     }

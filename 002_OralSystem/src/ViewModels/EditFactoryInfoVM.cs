@@ -79,9 +79,8 @@ namespace OralSystem.ViewModels
                         return;
                     }
                     var result = FactoryHelper.DeleteDataFromDB_Info(CurrentInfoModel.FactoryEncode);
-                    // Both deletes run before either result is checked, so a failed header delete
-                    // can still remove the details.
-                    var result2 = FactoryHelper.DeleteDataFromDB_detail(CurrentInfoModel.FactoryEncode);
+                    // The details go only with their header, so a failed header delete keeps them.
+                    var result2 = result && FactoryHelper.DeleteDataFromDB_detail(CurrentInfoModel.FactoryEncode);
                     if (result)
                     {
                         if (result2)
