@@ -191,10 +191,20 @@ namespace OralSystem.ViewModels
                     double PrescriptionID = PrescriptionHelper.InsertOrUpdata_Info(CurrentPrescriptionInfoModel);
                     if (PrescriptionID > 0)
                     {
+                        bool saved = true;
                         foreach (var item in MedicineModellList_add)
                         {
                             item.PrescriptionID = PrescriptionID;
-                            PrescriptionHelper.InsertDataToDB_Detail(item);
+                            saved &= PrescriptionHelper.InsertDataToDB_Detail(item);
+                        }
+                        if (!saved)
+                        {
+                            // The prescription is taken back, so saving again does not file it twice.
+                            PrescriptionInfoModel partial = new PrescriptionInfoModel() { PrescriptionID = PrescriptionID };
+                            PrescriptionHelper.DeleteDataFromDB_detail(partial);
+                            PrescriptionHelper.DeleteDataFromDB_Info(partial);
+                            AppPromptHelper.PromptSaveFailed();
+                            return;
                         }
                         AppPromptHelper.Prompt("保存处方信息成功");
                         Messenger.Default.Send<object>(null, AppMessageHelper.PrescriptionMessageTypes.InsertCompleted);
@@ -202,6 +212,10 @@ namespace OralSystem.ViewModels
                         {
                             (obj as Window).Close();
                         }
+                    }
+                    else
+                    {
+                        AppPromptHelper.PromptSaveFailed();
                     }
                 }
             }

@@ -204,10 +204,10 @@ namespace OralSystem.ViewModels
                         {
                             return;
                         }
-                        // Both deletes run no matter how the first one turns out. Success is
-                        // reported only if both succeed.
+                        // The lines go only with their header. Success is reported only if both
+                        // deletes succeed.
                         var IfDeleteInfo = PrescriptionHelper.DeleteDataFromDB_Info(CurrentPrescriptionInfoModel);
-                        var IfDeleteDetail = PrescriptionHelper.DeleteDataFromDB_detail(CurrentPrescriptionInfoModel);
+                        var IfDeleteDetail = IfDeleteInfo && PrescriptionHelper.DeleteDataFromDB_detail(CurrentPrescriptionInfoModel);
                         if (IfDeleteInfo&&IfDeleteDetail)
                         {
                                 AppPromptHelper.Prompt("删除处方信息成功");
@@ -235,15 +235,20 @@ namespace OralSystem.ViewModels
                     //保存处方信息
                     CurrentPrescriptionInfoModel.TotalPrice = SetTotalPrice(MedicineModellList_add);
                     // The header is saved first so PrescriptionID is available for the detail rows
-                    // below.
-                    PrescriptionHelper.InsertOrUpdata_Info(CurrentPrescriptionInfoModel);
+                    // below; the lines are replaced only when the header was saved.
+                    bool saved = PrescriptionHelper.InsertOrUpdata_Info(CurrentPrescriptionInfoModel) > 0;
                     //更新先删除旧有的处方详细信息
-                    PrescriptionHelper.DeleteDataFromDB_detail(CurrentPrescriptionInfoModel);
+                    saved = saved && PrescriptionHelper.DeleteDataFromDB_detail(CurrentPrescriptionInfoModel);
                     //保存处方药品详细信息
                     foreach (var item in MedicineModellList_add)
                     {
                         item.PrescriptionID = CurrentPrescriptionInfoModel.PrescriptionID;
-                        PrescriptionHelper.InsertDataToDB_Detail(item);
+                        saved = saved && PrescriptionHelper.InsertDataToDB_Detail(item);
+                    }
+                    if (!saved)
+                    {
+                        AppPromptHelper.PromptSaveFailed();
+                        return;
                     }
                     AppPromptHelper.Prompt("保存处方信息成功");
                     Messenger.Default.Send<object>(null, AppMessageHelper.PrescriptionMessageTypes.UpdateCompleted);
