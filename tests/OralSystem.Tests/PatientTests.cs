@@ -126,6 +126,20 @@ namespace OralSystem.Tests
         }
 
         [Fact]
+        public void RecentPatientsSearchSelectsAndCountsTheMatches()
+        {
+            Clinic.SignInNew();
+            double first = AddPatient("张三", "13800000001");
+            AddPatient("李四", "13900000002");
+            PatientHelper.CurrentTreatInfo = null;
+            TodayPeopleVM vm = new TodayPeopleVM();
+            vm.QueryCommand.Execute("张");
+            Assert.Equal(first, vm.SelectedPatient.BaseInfo.PatientNum);
+            Assert.Equal(1, vm.TreeViewDatas.Single().Count);
+            PatientHelper.CurrentTreatInfo = null;
+        }
+
+        [Fact]
         public void SelectedVisitUpdatesTheMainWindowHeader()
         {
             Clinic.SignInNew();

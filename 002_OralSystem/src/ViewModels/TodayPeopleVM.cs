@@ -253,14 +253,12 @@ namespace OralSystem.ViewModels
                             {
                                 treeViewData.PatientList.Add(item);
                             }
-                            // Selects the first patient of the full list, not the first match, so
-                            // the selection may not appear in the results.
-                            if (p_modelList.Count > 0)
+                            // Selects the first match.
+                            if (treeViewData.PatientList.Count > 0)
                             {
-                                this.SelectedPatient = p_modelList[0];
+                                this.SelectedPatient = treeViewData.PatientList[0];
                             }
-                            // Count is the size of the full list, not the number of matches shown.
-                            treeViewData.Count = p_modelList.Count;
+                            treeViewData.Count = treeViewData.PatientList.Count;
                             TreeViewDatas.Add(treeViewData);//添加数据源）
 
                         }
