@@ -151,11 +151,10 @@ namespace OralSystem.ViewModels
                                     if (AppPromptHelper.PromptWithReturn(string.Format("您确定要删除患者 {0} 吗?", this.SelectedPatient.BaseInfo.Name)) == false)
                                         return;
                                     // 删除当前选中的就诊信息
-                                    if (!PatientHelper.IsCurrentPatientNull())
+                                    if (!PatientHelper.IsCurrentTreatInfoNull() && PatientHelper.CurrentTreatInfo.Patient.BaseInfo.PatientNum == this.SelectedPatient.BaseInfo.PatientNum)
                                     {
                                         // Deletes the current treatment record held in
-                                        // PatientHelper, not the patient object selected in this
-                                        // view.
+                                        // PatientHelper, only when it is the selected patient's.
                                         string id = PatientHelper.CurrentTreatInfo.ID.ToString();
                                         bool isDelete = TreatRegisterHelper.DeleteByID(id);
                                         if (isDelete)
