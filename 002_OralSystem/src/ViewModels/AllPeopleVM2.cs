@@ -87,6 +87,11 @@ namespace OralSystem.ViewModels
                         SelectedPatient = treeViewData.PatientList.FirstOrDefault(x => x.BaseInfo.PatientNum.ToString() == savedNum) ?? treeViewData.PatientList[0];
                         SelectedPatient.CanExcute = true;
                     }
+                    else
+                    {
+                        // The last patient was deleted: nothing stays selected.
+                        SelectedPatient = null;
+                    }
                 }
                 else
                 {
@@ -269,9 +274,8 @@ namespace OralSystem.ViewModels
                                     treeViewData.PatientList.Add(item);
                                 if (treeViewData.PatientList.Count > 0)
                                 {
-                                    // Unlike the full load, the first match is selected without
-                                    // setting CanExcute.
                                     SelectedPatient = treeViewData.PatientList[0];
+                                    SelectedPatient.CanExcute = true;
                                 }
                                 treeViewData.Count = treeViewData.PatientList.Count;
                                 TreeViewDatas.Add(treeViewData);
