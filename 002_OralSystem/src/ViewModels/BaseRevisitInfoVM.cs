@@ -61,14 +61,18 @@ namespace OralSystem.ViewModels
             base.SaveCommandCallback(obj);
             try
             {
-                // The window closes only when the save succeeds. On failure or exception it stays
-                // open; exceptions are only logged.
+                // The window closes only when the save succeeds. On failure it stays open and says
+                // so; exceptions are only logged.
                 if (CurrentInfoModel != null && RevisitHelper.InsertOrUpdate(CurrentInfoModel))
                 {
                     AppPromptHelper.PromptSaveSuccessfully();
                     // The message is sent before the window closes so listening pages can refresh.
                     Messenger.Default.Send<object>(null, AppMessageHelper.RevisitMessageTypes.InsertOrUpdateCompleted);
                     (obj as Window).Close();
+                }
+                else
+                {
+                    AppPromptHelper.PromptSaveFailed();
                 }
             }
             catch (System.Exception ex)
