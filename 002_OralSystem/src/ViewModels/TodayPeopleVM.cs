@@ -151,11 +151,10 @@ namespace OralSystem.ViewModels
                                     if (AppPromptHelper.PromptWithReturn(string.Format("您确定要删除患者 {0} 吗?", this.SelectedPatient.BaseInfo.Name)) == false)
                                         return;
                                     // 删除当前选中的就诊信息
-                                    if (!PatientHelper.IsCurrentPatientNull())
+                                    if (!PatientHelper.IsCurrentTreatInfoNull() && PatientHelper.CurrentTreatInfo.Patient.BaseInfo.PatientNum == this.SelectedPatient.BaseInfo.PatientNum)
                                     {
                                         // Deletes the current treatment record held in
-                                        // PatientHelper, not the patient object selected in this
-                                        // view.
+                                        // PatientHelper, only when it is the selected patient's.
                                         string id = PatientHelper.CurrentTreatInfo.ID.ToString();
                                         bool isDelete = TreatRegisterHelper.DeleteByID(id);
                                         if (isDelete)
@@ -253,14 +252,12 @@ namespace OralSystem.ViewModels
                             {
                                 treeViewData.PatientList.Add(item);
                             }
-                            // Selects the first patient of the full list, not the first match, so
-                            // the selection may not appear in the results.
-                            if (p_modelList.Count > 0)
+                            // Selects the first match.
+                            if (treeViewData.PatientList.Count > 0)
                             {
-                                this.SelectedPatient = p_modelList[0];
+                                this.SelectedPatient = treeViewData.PatientList[0];
                             }
-                            // Count is the size of the full list, not the number of matches shown.
-                            treeViewData.Count = p_modelList.Count;
+                            treeViewData.Count = treeViewData.PatientList.Count;
                             TreeViewDatas.Add(treeViewData);//添加数据源）
 
                         }
