@@ -269,6 +269,15 @@ namespace OralSystem.Tests
             Assert.Equal(new[] { 60.0, 0 }, new[] { model.FinallyOwe, model.KeepChange });
             model.TotalPay = 200;
             Assert.Equal(new[] { 0.0, 40 }, new[] { model.FinallyOwe, model.KeepChange });
+
+            // Back at 100, or with nothing to charge, no reduction stays; deductions above the
+            // amount due leave no debt.
+            model.TotalPay = 0;
+            model.Discount = 100;
+            Assert.Equal(new[] { 0.0, 250, 190 }, new[] { model.Privilege, model.FinallyCost, model.FinallyOwe });
+            model.Discount = 85;
+            model.ThisCost = 0;
+            Assert.Equal(new[] { 0.0, 50, -10, 0 }, new[] { model.Privilege, model.FinallyCost, model.FinallyShouldPay, model.FinallyOwe });
         }
 
         [Fact]

@@ -139,7 +139,8 @@ namespace OralSystem.Models
                 {
                     discount = value;
                     // Privilege is recalculated before Discount notifies, so bindings see both
-                    // values consistent.
+                    // values consistent; back at 100 there is no reduction.
+                    if (discount == 100) Privilege = 0;
                     SetPrivilege();
                     RaisePropertyChanged("Discount");
                 }
@@ -372,11 +373,11 @@ namespace OralSystem.Models
         private void SetFinallyOwe()
         {
             //所实现付的款 - 总共应收金额 = 不足部分
-            if (FinallyShouldPay >= 0 && TotalPay >=0)
+            if (TotalPay >=0)
             {
-                // This is reached only when both amounts are non-negative. Otherwise FinallyOwe
-                // keeps its previous value. Example: due 100, paid 60 gives owe 40; paid 120 gives
-                // owe 0.
+                // This is reached only when the amount paid is non-negative (a refund's is not).
+                // Example: due 100, paid 60 gives owe 40; paid 120, or an amount due below 0,
+                // gives owe 0.
                 double owe = FinallyShouldPay - TotalPay;
                 //若实付金额 - 总共应收金额 < 0, 则本次欠费为0
                 if (owe < 0)
@@ -420,12 +421,12 @@ namespace OralSystem.Models
         /// </summary>
         private void SetPrivilege()
         {
-            // Only runs for a positive ThisCost and a discount other than 100. Otherwise Privilege
-            // is left as it was.
-            if (ThisCost > 0 && Discount != 100)
+            // Only runs for a discount other than 100, so a reduction typed in at 100 is kept when
+            // ThisCost changes; the Discount setter clears it when the discount goes back to 100.
+            if (Discount != 100)
             {
-                // Example: ThisCost 200 with Discount 85 gives 200 × 15 / 100 = 30. A discount
-                // above 100 gives a negative privilege.
+                // Example: ThisCost 200 with Discount 85 gives 200 × 15 / 100 = 30, and ThisCost 0
+                // gives 0. A discount above 100 gives a negative privilege.
                 Privilege = ThisCost * (100 - Discount) / 100;
             } 
         }
