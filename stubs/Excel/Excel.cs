@@ -3,10 +3,9 @@
 // Application, so creating Excel fails and the program says that Excel is not installed.
 namespace Microsoft.Office.Interop.Excel
 {
-    public enum XlSaveAction
+    public enum XlFileFormat
     {
-        xlSaveChanges = 1,
-        xlDoNotSaveChanges = 2
+        xlExcel8 = 56
     }
 
     public enum XlSaveAsAccessMode

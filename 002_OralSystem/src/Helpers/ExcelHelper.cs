@@ -84,7 +84,7 @@ namespace OralSystem.Helpers
 
                     xlApp.ActiveWorkbook.RefreshAll();
                     xlApp.Workbooks.Application.ActiveWorkbook.RefreshAll();
-                    xlBook.SaveAs(path, Excel.XlSaveAction.xlSaveChanges, Type.Missing, Type.Missing, false, false,
+                    xlBook.SaveAs(path, Excel.XlFileFormat.xlExcel8, Type.Missing, Type.Missing, false, false,
                         Excel.XlSaveAsAccessMode.xlNoChange, Type.Missing, Type.Missing, Type.Missing, Type.Missing,
                         Type.Missing);
                     // The workbook was just saved, so it closes without saving again.
