@@ -148,13 +148,13 @@ namespace OralSystem.Helpers
                 int columnCount = dataTable.Columns.Count;
                 for (int j = 0; j < columnCount; j++)
                 {
-                    worksheet.Cells[1, Type.Missing][j + 1] = dataTable.Columns[j].ColumnName;
+                    worksheet.Cells[1, j + 1] = dataTable.Columns[j].ColumnName;
                     for (int i = 0; i < rowCount; i++)
                     {
                         // DBNull is not null, so database nulls are written as an empty string.
                         if (dataTable.Rows[i][j] != null)
                         {
-                            worksheet.Cells[i + 2, Type.Missing][j + 1] = dataTable.Rows[i][j].ToString();
+                            worksheet.Cells[i + 2, j + 1] = dataTable.Rows[i][j].ToString();
                         }
                     }
                 }
@@ -172,19 +172,18 @@ namespace OralSystem.Helpers
         {
             if (app != null)
             {
-                // Prompts are turned off so the saves below do not stop on a dialog. Every open
-                // workbook is saved in place, the workspace is written to filePath, and Excel
-                // quits.
+                // Prompts are turned off so the save below does not stop on a dialog. The open
+                // workbook (the new one; the insert methods close theirs) is saved as filePath,
+                // and Excel quits.
                 app.DisplayAlerts = false;
                 app.AlertBeforeOverwriting = false;
                 foreach (Excel.Workbook wb in app.Workbooks)
                 {
-                    wb.Save();
+                    wb.SaveAs(filePath);
                 }
 
-                app.SaveWorkspace(filePath);
                 app.Quit();
-                app = null;
+                this.app = null;
             }
         }
         #endregion
