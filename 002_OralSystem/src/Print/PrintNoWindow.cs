@@ -61,6 +61,9 @@ namespace OralSystem.Print
 
         public void Print()
         {
+            // A template that failed to load has been logged; there is nothing to print.
+            if (m_doc == null) return;
+
             PrintDialog printDialog = new PrintDialog();
 
             SqlConstructor.Sqlite3Helper helper = new SqlConstructor.Sqlite3Helper(SoyaAppConfig.ConfigDBFilePath);

@@ -167,10 +167,13 @@ namespace OralSystem.Print
                 this.Close();
             }
 
-            for (int i = 0; i < printCount; i++)
-            {
-                printDialog.PrintDocument(((IDocumentPaginatorSource)m_doc).DocumentPaginator, "");
-            }
+            // A template that failed to load has been logged; the window closes with nothing
+            // printed.
+            if (m_doc != null)
+                for (int i = 0; i < printCount; i++)
+                {
+                    printDialog.PrintDocument(((IDocumentPaginatorSource)m_doc).DocumentPaginator, "");
+                }
             this.Close();
         }
     }
