@@ -55,8 +55,6 @@ namespace OralSystem.Models
                 if (_goods != value)
                 {
                     _goods = value;
-                    // The alert colour is only recomputed when Goods changes, not when Count
-                    // changes, so editing Count leaves the colour as it was for the old quantity.
                     SetAlertState();
                     // Recomputed here as well as in Count so the total is right whichever of the
                     // two is set first.
@@ -80,6 +78,8 @@ namespace OralSystem.Models
                     _count = value;
                     // ValidateCount is empty, so any int, including zero or negative, is accepted.
                     ValidateCount();
+                    // The alert colour follows the quantity as well as the goods.
+                    SetAlertState();
                     SetTotalPrice();
                     RaisePropertyChanged("Count");
                 }
