@@ -181,7 +181,7 @@ namespace OralSystem.Models
         /// <summary>
         /// 回复日期（数据展示专用）
         /// </summary>
-        private DateTime replyDate;
+        private DateTime replyDate=DateTime.Now;
         public DateTime ReplyDate
         {
             get { return replyDate; }
