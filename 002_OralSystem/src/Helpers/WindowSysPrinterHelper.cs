@@ -28,13 +28,15 @@ namespace OralSystem.Helpers
             List<String> list = new List<String>();
 
             // A PrintServer built with no arguments refers to the local print server.
-            PrintServer printServer = new PrintServer();
-            var queues = printServer.GetPrintQueues();
-            foreach (PrintQueue printer in queues)
+            using (PrintServer printServer = new PrintServer())
+            using (var queues = printServer.GetPrintQueues())
             {
-                // FullName is the name passed to SetDefaultPrinter and returned by
-                // GetDefaultPrinterName.
-                list.Add(printer.FullName);
+                foreach (PrintQueue printer in queues)
+                {
+                    // FullName is the name passed to SetDefaultPrinter and returned by
+                    // GetDefaultPrinterName.
+                    list.Add(printer.FullName);
+                }
             }
 
             return list;
@@ -54,8 +56,8 @@ namespace OralSystem.Helpers
         /// <returns></returns>
         public static string GetDefaultPrinterName()
         {
-            PrintQueue printQueue = LocalPrintServer.GetDefaultPrintQueue();
-            return printQueue.FullName;
+            using (PrintQueue printQueue = LocalPrintServer.GetDefaultPrintQueue())
+                return printQueue.FullName;
         }
     }
 }
