@@ -77,9 +77,17 @@ namespace so
             string param = "";
             foreach (DictionaryEntry de in postData)
             {
-                param += "&" + de.Key + "=" + de.Value;
+                param += "&" + de.Key + "=" + EscapeValue(de.Value);
             }
             return HttpUtility.UrlPathEncode(param);
+        }
+
+        /// <summary>
+        /// 转义值中的 %、&amp;、=、+、?，使值整体到达服务端（其余字符仍由 UrlPathEncode 编码）
+        /// </summary>
+        internal static string EscapeValue(object value)
+        {
+            return Convert.ToString(value).Replace("%", "%25").Replace("&", "%26").Replace("=", "%3D").Replace("+", "%2B").Replace("?", "%3F");
         }
     }
 }

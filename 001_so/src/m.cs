@@ -75,7 +75,7 @@ namespace so
             string param = "";
             foreach (DictionaryEntry de in postDate)
             {
-                param += "&" + de.Key + "=" + de.Value;
+                param += "&" + de.Key + "=" + ReqAndResHelper.EscapeValue(de.Value);
             }
             return HttpUtility.UrlPathEncode(param);
         }

@@ -140,8 +140,11 @@ namespace OralSystem.Tests
             Assert.Equal("患者姓名不能为空", Refused(so.患者信息.新增, "性别", "女"));
 
             Ok(so.患者信息.修改等级, "患者编号", id, "会员等级编号", "1", "会员等级", "金卡", "会员卡号", "VIP001");
-            Ok(so.患者信息.修改, "患者编号", id, "手机号码", "13911111111");
+            Ok(so.患者信息.修改, "患者编号", id, "手机号码", "13911111111", "联系地址", "A&B=C+D");
+            Post("患者信息/修改", "患者编号", id, "过敏史", "青霉素&头孢=1+2%");
             Hashtable patient = Record(so.患者信息.获取ht, "患者编号", id);
+            Assert.Equal("A&B=C+D", patient["联系地址"]);
+            Assert.Equal("青霉素&头孢=1+2%", patient["过敏史"]);
             Assert.Equal("金卡", patient["会员等级"]);
             Assert.Equal("VIP001", patient["会员卡号"]);
             Assert.Equal("13911111111", patient["手机号码"]);
