@@ -46,13 +46,13 @@ namespace so
             //声明一个keep-alive长连接
             webReq.KeepAlive = true;
             //取得请求流
-            using (Stream reqStream = webReq.GetRequestStream())
-            {
-                reqStream.Write(postBytes, 0, postBytes.Length);
-            }
-            //**************** 获取响应 ******************** 
             try
             {
+                using (Stream reqStream = webReq.GetRequestStream())
+                {
+                    reqStream.Write(postBytes, 0, postBytes.Length);
+                }
+                //**************** 获取响应 ******************** 
                 using (rsp = (HttpWebResponse)webReq.GetResponse())
                 {
                     //处理服务端的响应信息

@@ -216,6 +216,7 @@ namespace OralSystem.Tests
                 Hashtable reply = Reply(so.m.post("&Token=x", "设置参数/获取dt"));
                 Assert.Equal("0", reply["a"]);
                 Assert.Equal("网络异常", reply["b"]);
+                Assert.Equal("网络异常", Reply(so.ReqAndResHelper.Request(new Hashtable { { "Token", "x" } }, "设置参数/获取dt"))["b"]);
             }
             finally
             {
