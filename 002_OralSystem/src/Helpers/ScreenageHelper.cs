@@ -23,8 +23,7 @@ namespace OralSystem.Helpers
         {
             try
             {
-                // With no current patient nothing is uploaded, yet the method still returns
-                // true.
+                // With no current patient nothing is uploaded and false is returned.
                 if (!PatientHelper.IsCurrentPatientNull())
                 {
                     StringBuilder builder = new StringBuilder();
@@ -35,8 +34,8 @@ namespace OralSystem.Helpers
                     builder.Append("&&token= " + RequestHelper.Token);
                     builder.Append("&&h=" + RequestHelper.HospitalNum);
                     builder.Append("&&p=" + PatientHelper.GetCurrentPatientID_double());
-                    builder.Append("&&imagname=" + iamgeName);
-                    builder.Append("&&imageUse=" + imageUse);
+                    builder.Append("&&imagname=" + Uri.EscapeDataString(iamgeName));
+                    builder.Append("&&imageUse=" + Uri.EscapeDataString(imageUse));
 
                     WebClient client = new WebClient();
                     client.Credentials = CredentialCache.DefaultCredentials;
@@ -59,7 +58,7 @@ namespace OralSystem.Helpers
                     };
                 }
 
-                return true;
+                return !PatientHelper.IsCurrentPatientNull();
             }
             catch (Exception ex)
             {
