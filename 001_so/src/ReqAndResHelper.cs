@@ -46,13 +46,13 @@ namespace so
             //声明一个keep-alive长连接
             webReq.KeepAlive = true;
             //取得请求流
-            using (Stream reqStream = webReq.GetRequestStream())
-            {
-                reqStream.Write(postBytes, 0, postBytes.Length);
-            }
-            //**************** 获取响应 ******************** 
             try
             {
+                using (Stream reqStream = webReq.GetRequestStream())
+                {
+                    reqStream.Write(postBytes, 0, postBytes.Length);
+                }
+                //**************** 获取响应 ******************** 
                 using (rsp = (HttpWebResponse)webReq.GetResponse())
                 {
                     //处理服务端的响应信息
@@ -64,11 +64,12 @@ namespace so
             }
             catch (WebException ex)
             {
+                ex.Response?.Close();
                 return JsonConvert.SerializeObject(new Dictionary<string, string> { { "a", "0" }, { "b", "网络异常" } });
             }
             catch (Exception ex)
             {
-                return ex.Message;
+                return JsonConvert.SerializeObject(new Dictionary<string, string> { { "a", "0" }, { "b", ex.Message } });
             }
         }
 
@@ -77,9 +78,17 @@ namespace so
             string param = "";
             foreach (DictionaryEntry de in postData)
             {
-                param += "&" + de.Key + "=" + de.Value;
+                param += "&" + de.Key + "=" + EscapeValue(de.Value);
             }
             return HttpUtility.UrlPathEncode(param);
+        }
+
+        /// <summary>
+        /// 转义值中的 %、&amp;、=、+、?，使值整体到达服务端（其余字符仍由 UrlPathEncode 编码）
+        /// </summary>
+        internal static string EscapeValue(object value)
+        {
+            return Convert.ToString(value).Replace("%", "%25").Replace("&", "%26").Replace("=", "%3D").Replace("+", "%2B").Replace("?", "%3F");
         }
     }
 }

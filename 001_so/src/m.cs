@@ -57,11 +57,12 @@ namespace so
             }
             catch (WebException ex)
             {
+                ex.Response?.Close();
                 return JsonConvert.SerializeObject(new Dictionary<string, string> { { "a", "0" }, { "b", "网络异常" } });
             }
             catch (Exception ex)
             {
-                return ex.Message;
+                return JsonConvert.SerializeObject(new Dictionary<string, string> { { "a", "0" }, { "b", ex.Message } });
             }
         }
 
@@ -75,7 +76,7 @@ namespace so
             string param = "";
             foreach (DictionaryEntry de in postDate)
             {
-                param += "&" + de.Key + "=" + de.Value;
+                param += "&" + de.Key + "=" + ReqAndResHelper.EscapeValue(de.Value);
             }
             return HttpUtility.UrlPathEncode(param);
         }
