@@ -95,6 +95,24 @@ namespace OralSystem.Tests
         }
 
         [Fact]
+        public void AUserWithOnlyTheAddRightAddsEmployeesButCannotEditThem()
+        {
+            Clinic.SignInNew();
+            Assert.True(EmployeeHelper.InsertOrUpdate(new EmployeeModel { Name = "钱护士", RoleName = "护士" }));
+            EmployeeModel nurse = EmployeeHelper.GetInfoList("钱护士").Single();
+            var role = new AuthorityRoleModel { RoleName = "文员", FunctionModelList = new ObservableCollection<AuthorityFunctionModel>(
+                AuthorityHelper.GetInfoFromDB_config().Where(f => f.FunctionName == "新增员工信息")) };
+            Assert.True(AuthorityHelper.Update(role));
+            string account = Clinic.NewAccount();
+            Assert.True(EmployeeHelper.InsertOrUpdate(new EmployeeModel { Name = "孙文员", RoleName = "文员", Account = account, PassWord = EncryptedHelper.GetMD5("pw") }));
+            Assert.NotNull(Clinic.LogIn(account, "pw"));
+
+            Assert.True(EmployeeHelper.InsertOrUpdate(new EmployeeModel { Name = "周护士", RoleName = "护士" }));
+            nurse.Phone = "13911111111";
+            Assert.False(EmployeeHelper.InsertOrUpdate(nurse));
+        }
+
+        [Fact]
         public void ConfiguredAccountLogsInAndATakenAccountIsRefused()
         {
             string director = Clinic.SignInNew();

@@ -227,8 +227,7 @@ namespace OralSystem.Helpers
         {
             try
             {
-                if (!AuthorityHelper.ValidateAuthority("新增员工信息", "权限不足，请联系管理员！")
-                    && !AuthorityHelper.ValidateAuthority("修改员工信息", "权限不足，请联系管理员！"))
+                if (!AuthorityHelper.ValidateAuthority(data.ID == 0 ? "新增员工信息" : "修改员工信息", "权限不足，请联系管理员！"))
                 {
                     return false;
                 }
