@@ -79,7 +79,8 @@ create table if not exists FactoryDetail (明细ID integer primary key autoincre
         }
 
         /// <summary>
-        /// The posted columns of an order; the dates as yyyy-MM-dd (today when not given), 修改时间 now.
+        /// The posted columns of an order; the dates as yyyy-MM-dd (送件日期 today when not given,
+        /// 回件日期 empty until the order is back), 修改时间 now.
         /// </summary>
         private static Dictionary<string, object> Values(Req r)
         {
@@ -90,7 +91,7 @@ create table if not exists FactoryDetail (明细ID integer primary key autoincre
             }
             string today = Req.Text(DateTime.Now).Substring(0, 10);
             values["送件日期"] = r.Day("送件日期") ?? today;
-            values["回件日期"] = r.Day("回件日期") ?? today;
+            values["回件日期"] = r.Day("回件日期");
             values["修改时间"] = Req.Text(DateTime.Now);
             return values;
         }

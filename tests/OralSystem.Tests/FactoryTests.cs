@@ -62,6 +62,10 @@ namespace OralSystem.Tests
             Assert.True(FactoryHelper.DeleteDataFromDB_detail(saved.FactoryEncode));
             Assert.Empty(FactoryHelper.GetDataListFromDB());
             Assert.Empty(FactoryHelper.GetDataListFromDB_Detail(saved.FactoryEncode));
+
+            order.ReplyDateStr = "";
+            Assert.False(string.IsNullOrEmpty(FactoryHelper.InsertDataToDB_Info(order)));
+            Assert.Equal(new DateTime(2024, 3, 8), FactoryHelper.GetDataListFromDB().Single().ReplyDate);
         }
     }
 }

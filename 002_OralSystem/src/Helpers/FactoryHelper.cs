@@ -335,9 +335,13 @@ namespace OralSystem.Helpers
                             ID = DoubleHelper.ChangeObjToDouble(dt.Rows[i]["医师ID"])
                         };//医师情况特殊
                         // Convert.ToDateTime throws on an empty or unparseable cell. The catch
-                        // then ends the load, returning only the rows added so far.
+                        // then ends the load, returning only the rows added so far. An order not
+                        // yet returned has no 回件日期: its ReplyDate stays SendDate plus the days.
                         data.SendDate = Convert.ToDateTime(dt.Rows[i]["送件日期"].ToString());
-                        data.ReplyDate = Convert.ToDateTime(dt.Rows[i]["回件日期"].ToString());
+                        if (dt.Rows[i]["回件日期"].ToString() != "")
+                        {
+                            data.ReplyDate = Convert.ToDateTime(dt.Rows[i]["回件日期"].ToString());
+                        }
                         ocFactoryInfo.Add(data);
                     }
                 }
