@@ -98,12 +98,11 @@ namespace OralSystem.Helpers
                         {
                             disposalCost = Convert.ToDouble(dataTable.Rows[i]["DisposalCost"].ToString());
                         }
-                        // A missing birth date falls back to the current date, so BornTimeStr
-                        // shows today rather than staying blank.
-                        DateTime bornDate = DateTime.Now;
+                        // A missing birth date stays blank, so an edit does not save today.
+                        string bornDate = string.Empty;
                         if (!(dataTable.Rows[i]["出生年月"] is DBNull))
                         {
-                            bornDate = Convert.ToDateTime(dataTable.Rows[i]["出生年月"].ToString());
+                            bornDate = Convert.ToDateTime(dataTable.Rows[i]["出生年月"].ToString()).ToString("yyyy-MM-dd");
                         }
                         // Columns without a DBNull check here (登记时间, DoctorID, TreatNumber, ID)
                         // throw on a null value. The catch below then returns null for the whole
@@ -128,7 +127,7 @@ namespace OralSystem.Helpers
                                     VipLevel = dataTable.Rows[i]["会员等级"].ToString(),
                                     AddTimeStr = Convert.ToDateTime(dataTable.Rows[i]["登记时间"].ToString()).ToString("yyyy-MM-dd"),
                                     AddTime = Convert.ToDateTime(dataTable.Rows[i]["登记时间"].ToString()),
-                                    BornTimeStr = bornDate.ToString("yyyy-MM-dd"),
+                                    BornTimeStr = bornDate,
                                     Source = dataTable.Rows[i]["患者来源"].ToString(),
                                     DisposalType = dataTable.Rows[i]["患者类型"].ToString(),
                                     SocialSecurityNum = dataTable.Rows[i]["社保号"].ToString(),
