@@ -615,10 +615,10 @@ public static class b
             case "前天": TextBox5.Text = rqs(-2); TextBox4.Text = rqs(-2); break;
 
             case "本周":
-                // DayOfWeek's hash code is its enum value, from Sunday 0 to Saturday 6. The start
-                // offset is 1 - d and the end offset 7 - d: on a Wednesday (3) that is -2 to +4,
-                // Monday to Sunday.
-                int dayoftheweekint = rq.DayOfWeek.GetHashCode();
+                // d counts the days from Monday 1 to Sunday 7 (DayOfWeek's own Sunday is 0). The
+                // start offset is 1 - d and the end offset 7 - d: on a Wednesday (3) that is -2 to
+                // +4, Monday to Sunday.
+                int dayoftheweekint = (rq.DayOfWeek.GetHashCode() + 6) % 7 + 1;
                 dayoftheweekint = dayoftheweekint * -1;
                 int dayoftheweekint2 = dayoftheweekint + 7;
                 dayoftheweekint = dayoftheweekint + 1;
@@ -626,7 +626,7 @@ public static class b
                 TextBox4.Text = rqs(dayoftheweekint2);
                 break;
             case "上周":
-                int dayoftheweekint111 = rq.DayOfWeek.GetHashCode();
+                int dayoftheweekint111 = (rq.DayOfWeek.GetHashCode() + 6) % 7 + 1;
                 // Same as 本周 shifted back 7 days: on a Wednesday, -9 to -3.
                 dayoftheweekint111 = dayoftheweekint111 * -1 - 7;
                 int dayoftheweekint211 = dayoftheweekint111 + 7;
@@ -635,7 +635,7 @@ public static class b
                 TextBox4.Text = rqs(dayoftheweekint211);
                 break;
             case "上上周":
-                int dayoftheweekint11 = rq.DayOfWeek.GetHashCode();
+                int dayoftheweekint11 = (rq.DayOfWeek.GetHashCode() + 6) % 7 + 1;
                 // Shifted back 14 days: on a Wednesday, -16 to -10.
                 dayoftheweekint11 = dayoftheweekint11 * -1 - 14;
                 int dayoftheweekint21 = dayoftheweekint11 + 7;
