@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using OralSystem.Helpers;
@@ -110,6 +111,13 @@ namespace OralSystem.Tests
             Assert.True(EmployeeHelper.InsertOrUpdate(new EmployeeModel { Name = "周护士", RoleName = "护士" }));
             nurse.Phone = "13911111111";
             Assert.False(EmployeeHelper.InsertOrUpdate(nurse));
+        }
+
+        [Fact]
+        public void AnEmployeeFilterComparesWithGreaterAndLessThan()
+        {
+            var filter = new LambdaHelper<EmployeeModel>().GetLambdaExpression(new List<string[]> { new[] { "Age", "30", ">", "and" }, new[] { "Age", "40", "<=", "and" } }).Compile();
+            Assert.Equal(new[] { "35", "40" }, new[] { "25", "30", "35", "40", "45" }.Select(a => new EmployeeModel { Age = a }).Where(filter).Select(e => e.Age));
         }
 
         [Fact]

@@ -39,6 +39,9 @@ namespace OralSystem.Helpers
                     Expression expression = Expression.Call(Expression.Property(parameterExpression, TType.GetProperty(optionArray[0])),
                                                             TType.GetMethod("ToString"));
                     var valueExpression = Expression.Constant(optionArray[1]);
+                    // Strings have no ordering operators: the orderings compare CompareOrdinal with 0.
+                    Expression order = Expression.Call(typeof(string).GetMethod("CompareOrdinal", new[] { typeof(string), typeof(string) }), expression, valueExpression);
+                    Expression zero = Expression.Constant(0);
 
                     switch (optionArray[2])
                     {
@@ -46,16 +49,16 @@ namespace OralSystem.Helpers
                             item = Expression.Equal(expression, valueExpression);
                             break;
                         case ">":
-                            item = Expression.GreaterThan(expression, valueExpression);
+                            item = Expression.GreaterThan(order, zero);
                             break;
                         case ">=":
-                            item = Expression.GreaterThanOrEqual(expression, valueExpression);
+                            item = Expression.GreaterThanOrEqual(order, zero);
                             break;
                         case "<":
-                            item = Expression.LessThan(expression, valueExpression);
+                            item = Expression.LessThan(order, zero);
                             break;
                         case "<=":
-                            item = Expression.LessThanOrEqual(expression, valueExpression);
+                            item = Expression.LessThanOrEqual(order, zero);
                             break;
                     }
 
