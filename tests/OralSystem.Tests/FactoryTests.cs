@@ -45,6 +45,8 @@ namespace OralSystem.Tests
             Assert.False(string.IsNullOrEmpty(saved.InfoDateStr));
             Assert.Equal(new[] { "12:烤瓷冠:A2", "13:嵌体:A3" },
                 FactoryHelper.GetDataListFromDB_Detail(saved.FactoryEncode).Select(l => l.TeethPositionEncode + ":" + l.Content + ":" + l.ColorNum));
+            saved.DetailList = FactoryHelper.GetDataListFromDB_Detail(saved.FactoryEncode);
+            Assert.Equal("嵌体", ((FactoryInfoModel)ReflectHelper.Copy(saved)).DetailList[1].Content);
 
             saved.ProcessingState = "已完工";
             saved.ProcessingDate = 10;

@@ -81,9 +81,9 @@ namespace OralSystem.Helpers
         //深拷贝
         public static object Copy(this object obj)
         {
-            // The object's type needs a public parameterless constructor. Only public members are
-            // copied, and read-only properties are skipped. An error is logged, and the copy is
-            // returned as filled so far, or null if it was never created.
+            // The object's type needs a public parameterless constructor. Only public members and a
+            // list's items are copied, and read-only properties and indexers are skipped. An error
+            // is logged, and the copy is returned as filled so far, or null if it was never created.
             object objFrom = null;
             try
             {
@@ -131,7 +131,7 @@ namespace OralSystem.Helpers
                             PropertyInfo property = member as PropertyInfo;
                             //3.排除不可写属性
                             var setMethod = property.GetSetMethod(false);
-                            if (setMethod == null)
+                            if (setMethod == null || property.GetIndexParameters().Length > 0)
                             {
                                 continue;
                             }
@@ -146,6 +146,13 @@ namespace OralSystem.Helpers
                             {
                                 property.SetValue(objFrom, value.Copy(), null);
                             }
+                        }
+                    }
+                    if (obj is System.Collections.IList)
+                    {
+                        foreach (var item in (System.Collections.IList)obj)
+                        {
+                            ((System.Collections.IList)objFrom).Add(item is ICloneable ? (item as ICloneable).Clone() : item.Copy());
                         }
                     }
                 }
