@@ -96,7 +96,10 @@ namespace OralSystem.Helpers
             ObservableCollection<EmployeeModel> allEmployeeList = GetInfoList(null);
             foreach (EmployeeModel employee in allEmployeeList)
             {
-                employeeList.Add(employee);
+                if (employee.Position == position)
+                {
+                    employeeList.Add(employee);
+                }
             }
 
             return employeeList;

@@ -19,8 +19,8 @@ namespace OralSystem.Helpers
             {
                 RequestHelper.InitParamList();
                 RequestHelper.AddParamToList("Token", RequestHelper.Token);
-                ret = so.ReqAndResHelper.Request(RequestHelper.ChangeParamListToHashtable(), "SoyaConfig/GetQQ");
-                Hashtable result = RequestHelper.StringToHashtable(ret);
+                String reply = so.ReqAndResHelper.Request(RequestHelper.ChangeParamListToHashtable(), "SoyaConfig/GetQQ");
+                Hashtable result = RequestHelper.StringToHashtable(reply);
                 if (result["a"].ToString() == "1")
                 {
                     DataTable dt = RequestHelper.StringToDataTable(result["b"].ToString());

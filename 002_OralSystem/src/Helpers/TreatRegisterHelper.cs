@@ -24,10 +24,10 @@ namespace OralSystem.Helpers
             try
             {
                 // With a null treatInfo the request is still sent with only the Token.
+                RequestHelper.InitParamList();
+                RequestHelper.AddParamToList("Token", RequestHelper.Token);
                 if (treatInfo != null)
                 {
-                    RequestHelper.InitParamList();
-                    RequestHelper.AddParamToList("Token", RequestHelper.Token);
                     RequestHelper.AddParamToList("ID", treatInfo.ID.ToString());
                     // Patient and Doctor are optional; when missing, PatientID or DoctorID is
                     // simply left out of the request.
