@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using OralSystem.Helpers;
@@ -92,6 +93,31 @@ namespace OralSystem.Tests
             Assert.Equal(3, all.Count);
             Assert.Equal("13911111111", all.Single(e => e.Name == "李医生").Phone);
             Assert.Equal(new[] { "请选择", "张医生", "李医生" }, EmployeeHelper.GetDoctorList(false).Select(e => e.Name));
+        }
+
+        [Fact]
+        public void AUserWithOnlyTheAddRightAddsEmployeesButCannotEditThem()
+        {
+            Clinic.SignInNew();
+            Assert.True(EmployeeHelper.InsertOrUpdate(new EmployeeModel { Name = "钱护士", RoleName = "护士" }));
+            EmployeeModel nurse = EmployeeHelper.GetInfoList("钱护士").Single();
+            var role = new AuthorityRoleModel { RoleName = "文员", FunctionModelList = new ObservableCollection<AuthorityFunctionModel>(
+                AuthorityHelper.GetInfoFromDB_config().Where(f => f.FunctionName == "新增员工信息")) };
+            Assert.True(AuthorityHelper.Update(role));
+            string account = Clinic.NewAccount();
+            Assert.True(EmployeeHelper.InsertOrUpdate(new EmployeeModel { Name = "孙文员", RoleName = "文员", Account = account, PassWord = EncryptedHelper.GetMD5("pw") }));
+            Assert.NotNull(Clinic.LogIn(account, "pw"));
+
+            Assert.True(EmployeeHelper.InsertOrUpdate(new EmployeeModel { Name = "周护士", RoleName = "护士" }));
+            nurse.Phone = "13911111111";
+            Assert.False(EmployeeHelper.InsertOrUpdate(nurse));
+        }
+
+        [Fact]
+        public void AnEmployeeFilterComparesWithGreaterAndLessThan()
+        {
+            var filter = new LambdaHelper<EmployeeModel>().GetLambdaExpression(new List<string[]> { new[] { "Age", "30", ">", "and" }, new[] { "Age", "40", "<=", "and" } }).Compile();
+            Assert.Equal(new[] { "35", "40" }, new[] { "25", "30", "35", "40", "45" }.Select(a => new EmployeeModel { Age = a }).Where(filter).Select(e => e.Age));
         }
 
         [Fact]

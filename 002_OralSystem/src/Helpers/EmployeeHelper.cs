@@ -96,7 +96,10 @@ namespace OralSystem.Helpers
             ObservableCollection<EmployeeModel> allEmployeeList = GetInfoList(null);
             foreach (EmployeeModel employee in allEmployeeList)
             {
-                employeeList.Add(employee);
+                if (employee.Position == position)
+                {
+                    employeeList.Add(employee);
+                }
             }
 
             return employeeList;
@@ -227,8 +230,7 @@ namespace OralSystem.Helpers
         {
             try
             {
-                if (!AuthorityHelper.ValidateAuthority("新增员工信息", "权限不足，请联系管理员！")
-                    && !AuthorityHelper.ValidateAuthority("修改员工信息", "权限不足，请联系管理员！"))
+                if (!AuthorityHelper.ValidateAuthority(data.ID == 0 ? "新增员工信息" : "修改员工信息", "权限不足，请联系管理员！"))
                 {
                     return false;
                 }
