@@ -20,11 +20,11 @@ namespace so
             HttpWebRequest webReq;
             HttpWebResponse rsp = null;
             //创建一个ASCII编码的实例
-            ASCIIEncoding aSCIIEncoding = new ASCIIEncoding();
+            ASCIIEncoding asciiEncoding = new ASCIIEncoding();
             webReq = (HttpWebRequest)WebRequest.Create(postUrl);
             //**************** 配置连接web服务器的信息 ***************
             //编码post数据
-            byte[] postBytes = aSCIIEncoding.GetBytes(postData);
+            byte[] postBytes = asciiEncoding.GetBytes(postData);
             //声明浏览器代理
             webReq.UserAgent = "Mozilla/4.0";
             //设置使用的HTTP方法
