@@ -69,12 +69,12 @@ namespace so
         /// <summary>
         /// toparam
         /// </summary>
-        /// <param name="postDate"></param>
+        /// <param name="postData"></param>
         /// <returns></returns>
-        public static string toParam(Hashtable postDate)
+        public static string toParam(Hashtable postData)
         {
             string param = "";
-            foreach (DictionaryEntry de in postDate)
+            foreach (DictionaryEntry de in postData)
             {
                 param += "&" + de.Key + "=" + ReqAndResHelper.EscapeValue(de.Value);
             }

@@ -10,50 +10,50 @@ namespace so
         /// <summary>
         /// 新增
         /// </summary>
-        /// <param name="postdate"></param>
+        /// <param name="postData"></param>
         /// <returns></returns>
-        public static string 新增(Hashtable postdate)
+        public static string 新增(Hashtable postData)
         {
-            return m.post(m.toParam(postdate), "处置与收费/新增");
+            return m.post(m.toParam(postData), "处置与收费/新增");
         }
 
         /// <summary>
         /// 修改
         /// </summary>
-        /// <param name="postdate"></param>
+        /// <param name="postData"></param>
         /// <returns></returns>
-        public static string 修改(Hashtable postdate)
+        public static string 修改(Hashtable postData)
         {
-            return m.post(m.toParam(postdate), "处置与收费/修改");
+            return m.post(m.toParam(postData), "处置与收费/修改");
         }
 
         /// <summary>
         /// 删除
         /// </summary>
-        /// <param name="postdate"></param>
+        /// <param name="postData"></param>
         /// <returns></returns>
-        public static string 删除(Hashtable postdate)
+        public static string 删除(Hashtable postData)
         {
-            return m.post(m.toParam(postdate), "处置与收费/删除");
+            return m.post(m.toParam(postData), "处置与收费/删除");
         }
 
         /// <summary>
         /// 获取
         /// </summary>
-        /// <param name="postdate"></param>
+        /// <param name="postData"></param>
         /// <returns></returns>
-        public static string 获取(Hashtable postdate)
+        public static string 获取(Hashtable postData)
         {
-            return m.post(m.toParam(postdate), "处置与收费/获取");
+            return m.post(m.toParam(postData), "处置与收费/获取");
         }
         /// <summary>
         /// 获取
         /// </summary>
-        /// <param name="postdate"></param>
+        /// <param name="postData"></param>
         /// <returns></returns>
-        public static string 获取ht(Hashtable postdate)
+        public static string 获取ht(Hashtable postData)
         {
-            return m.post(m.toParam(postdate), "处置与收费/获取ht");
+            return m.post(m.toParam(postData), "处置与收费/获取ht");
         }
     }
 }

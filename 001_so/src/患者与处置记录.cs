@@ -11,11 +11,11 @@ namespace so
         /// <summary>
         /// 新增
         /// </summary>
-        /// <param name="postdate"></param>
+        /// <param name="postData"></param>
         /// <returns></returns>
-        public static string 新增(Hashtable postdate)
+        public static string 新增(Hashtable postData)
         {
-            return m.post(m.toParam(postdate), "患者与处置记录/新增");
+            return m.post(m.toParam(postData), "患者与处置记录/新增");
         }
     }
 }

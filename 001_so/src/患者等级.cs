@@ -12,51 +12,51 @@ namespace so
         /// <summary>
         /// 新增
         /// </summary>
-        /// <param name="postdate"></param>
+        /// <param name="postData"></param>
         /// <returns></returns>
-        public static string 新增(Hashtable postdate)
+        public static string 新增(Hashtable postData)
         {
-            return m.post(m.toParam(postdate), "患者等级/新增");
+            return m.post(m.toParam(postData), "患者等级/新增");
         }
 
         /// <summary>
         /// 修改
         /// </summary>
-        /// <param name="postdate"></param>
+        /// <param name="postData"></param>
         /// <returns></returns>
-        public static string 修改(Hashtable postdate)
+        public static string 修改(Hashtable postData)
         {
-            return m.post(m.toParam(postdate), "患者等级/修改");
+            return m.post(m.toParam(postData), "患者等级/修改");
         }
 
         /// <summary>
         /// 删除
         /// </summary>
-        /// <param name="postdate"></param>
+        /// <param name="postData"></param>
         /// <returns></returns>
-        public static string 删除(Hashtable postdate)
+        public static string 删除(Hashtable postData)
         {
-            return m.post(m.toParam(postdate), "患者等级/删除");
+            return m.post(m.toParam(postData), "患者等级/删除");
         }
 
         /// <summary>
         /// 获取
         /// </summary>
-        /// <param name="postdate"></param>
+        /// <param name="postData"></param>
         /// <returns></returns>
-        public static string 获取(Hashtable postdate)
+        public static string 获取(Hashtable postData)
         {
-            return m.post(m.toParam(postdate), "患者等级/获取");
+            return m.post(m.toParam(postData), "患者等级/获取");
         }
 
         /// <summary>
         /// 下拉
         /// </summary>
-        /// <param name="postdate"></param>
+        /// <param name="postData"></param>
         /// <returns></returns>
-        public static string 下拉(Hashtable postdate)
+        public static string 下拉(Hashtable postData)
         {
-            return m.post(m.toParam(postdate), "患者等级/下拉");
+            return m.post(m.toParam(postData), "患者等级/下拉");
         }
     }
 }

@@ -10,51 +10,51 @@ namespace so
         /// <summary>
         /// 新增
         /// </summary>
-        /// <param name="postdate"></param>
+        /// <param name="postData"></param>
         /// <returns></returns>
-        public static string 新增(Hashtable postdate)
+        public static string 新增(Hashtable postData)
         {
-            return m.post(m.toParam(postdate), "药品信息/新增");
+            return m.post(m.toParam(postData), "药品信息/新增");
         }
 
         /// <summary>
         /// 修改
         /// </summary>
-        /// <param name="postdate"></param>
+        /// <param name="postData"></param>
         /// <returns></returns>
-        public static string 修改(Hashtable postdate)
+        public static string 修改(Hashtable postData)
         {
-            return m.post(m.toParam(postdate), "药品信息/修改");
+            return m.post(m.toParam(postData), "药品信息/修改");
         }
 
         /// <summary>
         /// 删除
         /// </summary>
-        /// <param name="postdate"></param>
+        /// <param name="postData"></param>
         /// <returns></returns>
-        public static string 删除(Hashtable postdate)
+        public static string 删除(Hashtable postData)
         {
-            return m.post(m.toParam(postdate), "药品信息/删除");
+            return m.post(m.toParam(postData), "药品信息/删除");
         }
 
         /// <summary>
         /// 取值dt
         /// </summary>
-        /// <param name="postdate"></param>
+        /// <param name="postData"></param>
         /// <returns></returns>
-        public static string 获取dt(Hashtable postdate)
+        public static string 获取dt(Hashtable postData)
         {
-            return m.post(m.toParam(postdate), "药品信息/取值dt");
+            return m.post(m.toParam(postData), "药品信息/取值dt");
         }
 
         /// <summary>
         /// 取值ht
         /// </summary>
-        /// <param name="postdate"></param>
+        /// <param name="postData"></param>
         /// <returns></returns>
-        public static string 获取ht(Hashtable postdate)
+        public static string 获取ht(Hashtable postData)
         {
-            return m.post(m.toParam(postdate), "药品信息/取值ht");
+            return m.post(m.toParam(postData), "药品信息/取值ht");
         }
     }
 }

@@ -10,11 +10,11 @@ namespace so
         /// <summary>
         /// 获取dt
         /// </summary>
-        /// <param name="postdate"></param>
+        /// <param name="postData"></param>
         /// <returns></returns>
-        public static string 获取dt(Hashtable postdate)
+        public static string 获取dt(Hashtable postData)
         {
-            return m.post(m.toParam(postdate), "药品库存信息/取值dt");
+            return m.post(m.toParam(postData), "药品库存信息/取值dt");
         }
     }
 }

@@ -10,60 +10,60 @@ namespace so
         /// <summary>
         /// 新增
         /// </summary>
-        /// <param name="postdate"></param>
+        /// <param name="postData"></param>
         /// <returns></returns>
-        public static string 新增(Hashtable postdate)
+        public static string 新增(Hashtable postData)
         {
-            return m.post(m.toParam(postdate), "设置参数/新增");
+            return m.post(m.toParam(postData), "设置参数/新增");
         }
 
         /// <summary>
         /// 修改
         /// </summary>
-        /// <param name="postdate"></param>
+        /// <param name="postData"></param>
         /// <returns></returns>
-        public static string 修改(Hashtable postdate)
+        public static string 修改(Hashtable postData)
         {
-            return m.post(m.toParam(postdate), "设置参数/修改");
+            return m.post(m.toParam(postData), "设置参数/修改");
         }
 
         /// <summary>
         /// 删除
         /// </summary>
-        /// <param name="postdate"></param>
+        /// <param name="postData"></param>
         /// <returns></returns>
-        public static string 删除(Hashtable postdate)
+        public static string 删除(Hashtable postData)
         {
-            return m.post(m.toParam(postdate), "设置参数/删除");
+            return m.post(m.toParam(postData), "设置参数/删除");
         }
 
         /// <summary>
         /// 获取
         /// </summary>
-        /// <param name="postdate"></param>
+        /// <param name="postData"></param>
         /// <returns></returns>
-        public static string 获取dt(Hashtable postdate)
+        public static string 获取dt(Hashtable postData)
         {
-            return m.post(m.toParam(postdate), "设置参数/获取dt");
+            return m.post(m.toParam(postData), "设置参数/获取dt");
         }
 
         /// <summary>
         /// 获取
         /// </summary>
-        /// <param name="postdate"></param>
+        /// <param name="postData"></param>
         /// <returns></returns>
-        public static string 获取ht(Hashtable postdate)
+        public static string 获取ht(Hashtable postData)
         {
-            return m.post(m.toParam(postdate), "设置参数/获取ht");
+            return m.post(m.toParam(postData), "设置参数/获取ht");
         }
         /// <summary>
         /// 下拉
         /// </summary>
-        /// <param name="postdate"></param>
+        /// <param name="postData"></param>
         /// <returns></returns>
-        public static string 下拉(Hashtable postdate)
+        public static string 下拉(Hashtable postData)
         {
-            return m.post(m.toParam(postdate), "设置参数/下拉");
+            return m.post(m.toParam(postData), "设置参数/下拉");
         }
     }
 }

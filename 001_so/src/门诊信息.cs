@@ -12,41 +12,41 @@ namespace so
         /// <summary>
         /// 新增
         /// </summary>
-        /// <param name="postdate"></param>
+        /// <param name="postData"></param>
         /// <returns></returns>
-        public static string 新增(Hashtable postdate)
+        public static string 新增(Hashtable postData)
         {
-            return m.post(m.toParam(postdate), "门诊信息/新增");
+            return m.post(m.toParam(postData), "门诊信息/新增");
         }
 
         /// <summary>
         /// 修改
         /// </summary>
-        /// <param name="postdate"></param>
+        /// <param name="postData"></param>
         /// <returns></returns>
-        public static string 修改(Hashtable postdate)
+        public static string 修改(Hashtable postData)
         {
-            return m.post(m.toParam(postdate), "门诊信息/修改");
+            return m.post(m.toParam(postData), "门诊信息/修改");
         }
 
         /// <summary>
         /// 删除
         /// </summary>
-        /// <param name="postdate"></param>
+        /// <param name="postData"></param>
         /// <returns></returns>
-        public static string 删除(Hashtable postdate)
+        public static string 删除(Hashtable postData)
         {
-            return m.post(m.toParam(postdate), "门诊信息/删除");
+            return m.post(m.toParam(postData), "门诊信息/删除");
         }
 
         /// <summary>
         /// 取值
         /// </summary>
-        /// <param name="postdate"></param>
+        /// <param name="postData"></param>
         /// <returns></returns>
-        public static string 获取(Hashtable postdate)
+        public static string 获取(Hashtable postData)
         {
-            return m.post(m.toParam(postdate), "门诊信息/取值");
+            return m.post(m.toParam(postData), "门诊信息/取值");
         }
     }
 }
