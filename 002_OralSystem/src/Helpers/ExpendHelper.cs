@@ -186,13 +186,13 @@ namespace OralSystem.Helpers
             ObservableCollection<ExpendTypeModel> resList = new ObservableCollection<ExpendTypeModel>();
             // Category rows come back as BaseTypeModel and are copied into ExpendTypeModel with
             // IsChanged cleared; isQuery is passed through unchanged.
-            var patientTypeList = BaseConfigHelper.GetDataListFromDB_BaseType2("Expend/Query_expendType", isQuery);
-            foreach (BaseTypeModel patientType in patientTypeList)
+            var expendTypeList = BaseConfigHelper.GetDataListFromDB_BaseType2("Expend/Query_expendType", isQuery);
+            foreach (BaseTypeModel expendType in expendTypeList)
             {
                 resList.Add(new ExpendTypeModel()
                 {
-                    TypeID = patientType.TypeID,
-                    TypeName = patientType.TypeName,
+                    TypeID = expendType.TypeID,
+                    TypeName = expendType.TypeName,
                     IsChanged = false
                 });
             }

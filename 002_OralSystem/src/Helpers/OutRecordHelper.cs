@@ -177,9 +177,9 @@ namespace OralSystem.Helpers
                     DataTable allDT = RequestHelper.StringToDataTable(hashtable["b"].ToString());
                     for (int i = 0; i < allDT.Rows.Count; i++)
                     {
-                        OutRecordModel entryRecordModel = new OutRecordModel();
+                        OutRecordModel outRecordModel = new OutRecordModel();
 
-                        entryRecordModel.Goods = new GoodsConfigModel
+                        outRecordModel.Goods = new GoodsConfigModel
                         {
                             ModelID = Convert.ToDouble(allDT.Rows[i]["物品ID"].ToString()),
                             ModelType = allDT.Rows[i]["类型"].ToString(),
@@ -207,14 +207,14 @@ namespace OralSystem.Helpers
                         foreach (DictionaryEntry item in hashtable_map)
                         {
                             string valueStr = allDT.Rows[i][item.Key.ToString()].ToString();
-                            ReflectHelper.SetModelValue(item.Value.ToString(), valueStr, entryRecordModel);
+                            ReflectHelper.SetModelValue(item.Value.ToString(), valueStr, outRecordModel);
                         }
 
                         // Rows just loaded from the service are marked unchanged so they do not
                         // count as unsaved edits.
-                        entryRecordModel.IsChanged = false;
+                        outRecordModel.IsChanged = false;
 
-                        datas_result.Add(entryRecordModel);
+                        datas_result.Add(outRecordModel);
                     }
                 }
                 else

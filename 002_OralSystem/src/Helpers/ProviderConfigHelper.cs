@@ -110,7 +110,7 @@ namespace OralSystem.Helpers
                     }
                     for (int i = 0; i < allDT.Rows.Count; i++)
                     {
-                        ProviderModel entryRecordModel = new ProviderModel();
+                        ProviderModel providerModel = new ProviderModel();
                         Hashtable hashtable_map = new Hashtable
                         {
                             {"ID", "ID" },
@@ -123,9 +123,9 @@ namespace OralSystem.Helpers
                         foreach (DictionaryEntry item in hashtable_map)
                         {
                             string valueStr = allDT.Rows[i][item.Key.ToString()].ToString();
-                            ReflectHelper.SetModelValue(item.Value.ToString(), valueStr, entryRecordModel);
+                            ReflectHelper.SetModelValue(item.Value.ToString(), valueStr, providerModel);
                         }
-                        datas_result.Add(entryRecordModel);
+                        datas_result.Add(providerModel);
                     }
                 }
                 else
