@@ -84,7 +84,7 @@ namespace OralSystem.Helpers
             // The object's type needs a public parameterless constructor. Only public members and a
             // list's items are copied, and read-only properties and indexers are skipped. An error
             // is logged, and the copy is returned as filled so far, or null if it was never created.
-            object objFrom = null;
+            object copy = null;
             try
             {
 
@@ -96,11 +96,11 @@ namespace OralSystem.Helpers
                 // Value types are returned without member-wise copying.
                 if (classFrom.IsValueType)
                 {
-                    objFrom = obj;
+                    copy = obj;
                 }
                 else
                 {
-                    objFrom = Activator.CreateInstance(classFrom);
+                    copy = Activator.CreateInstance(classFrom);
 
                     //1.深拷贝成员变量
                     //1.获取成员变量集合
@@ -116,13 +116,13 @@ namespace OralSystem.Helpers
                             // Strings are ICloneable, and their Clone returns the same instance.
                             if (value is ICloneable)
                             {
-                                field.SetValue(objFrom, (value as ICloneable).Clone());
+                                field.SetValue(copy, (value as ICloneable).Clone());
                             }
                             else
                             {
                                 // A null member value goes through the extension call, which
                                 // returns null without throwing, so null members stay null.
-                                field.SetValue(objFrom, value.Copy());
+                                field.SetValue(copy, value.Copy());
                             }
                         }
 
@@ -140,11 +140,11 @@ namespace OralSystem.Helpers
 
                             if (value is ICloneable)
                             {
-                                property.SetValue(objFrom, (value as ICloneable).Clone(), null);
+                                property.SetValue(copy, (value as ICloneable).Clone(), null);
                             }
                             else
                             {
-                                property.SetValue(objFrom, value.Copy(), null);
+                                property.SetValue(copy, value.Copy(), null);
                             }
                         }
                     }
@@ -152,7 +152,7 @@ namespace OralSystem.Helpers
                     {
                         foreach (var item in (System.Collections.IList)obj)
                         {
-                            ((System.Collections.IList)objFrom).Add(item is ICloneable ? (item as ICloneable).Clone() : item.Copy());
+                            ((System.Collections.IList)copy).Add(item is ICloneable ? (item as ICloneable).Clone() : item.Copy());
                         }
                     }
                 }
@@ -161,7 +161,7 @@ namespace OralSystem.Helpers
             {
                 LogHelper.CreateLog("深拷贝出错", ex);
             }
-            return objFrom;
+            return copy;
         }
     }
 }
