@@ -203,7 +203,7 @@ namespace OralSystem.Helpers
             {
                 RequestHelper.InitParamList();
                 RequestHelper.AddParamToList("Token", RequestHelper.Token);
-                RequestHelper.AddParamToList("患者ID", (PatientHelper.GetCurrentPatientID_string()).ToString());
+                RequestHelper.AddParamToList("患者ID", PatientHelper.GetCurrentPatientID_string());
                 string requestResult = ReqAndResHelper.Request(RequestHelper.ChangeParamListToHashtable(), "Charge/GetFinallyBalance");
                 Hashtable requestResultHash = JsonHelper.StringToHashtable(requestResult);
                 // "b" holds the outstanding balance left from the last settlement for the current

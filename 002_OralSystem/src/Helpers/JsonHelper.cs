@@ -22,8 +22,7 @@ namespace OralSystem.Helpers
 
         public static List<Hashtable> ChangeStringToHashtableList(string ss)
         {
-            var h = JsonConvert.DeserializeObject(ss, typeof (List<Hashtable>)) as List<Hashtable>;
-            return h;
+            return JsonConvert.DeserializeObject(ss, typeof (List<Hashtable>)) as List<Hashtable>;
         }
 
         /// <summary>
@@ -35,16 +34,14 @@ namespace OralSystem.Helpers
         {
             // Json.NET expects an array of row objects and takes column types from the first row's
             // values.
-            var dataTable = JsonConvert.DeserializeObject(strjon, typeof(DataTable)) as DataTable;
-            return dataTable;
+            return JsonConvert.DeserializeObject(strjon, typeof(DataTable)) as DataTable;
         }
 
         public static Hashtable StringToHashtable(string strjon)
         {
             // Nested JSON objects and arrays come back as Json.NET token values, not as
             // Hashtables. The JSON literal null gives null.
-            var h = JsonConvert.DeserializeObject(strjon, typeof (Hashtable)) as Hashtable;
-            return h;
+            return JsonConvert.DeserializeObject(strjon, typeof (Hashtable)) as Hashtable;
         }
     }
 

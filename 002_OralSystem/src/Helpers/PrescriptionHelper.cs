@@ -458,8 +458,7 @@ namespace OralSystem.Helpers
                 Hashtable resultHt = JsonHelper.StringToHashtable(result);
                 // Key "a" is not checked here. If "b" holds a non-numeric failure message, the
                 // conversion throws and the method returns 0.
-                double dataId = Convert.ToDouble(resultHt["b"].ToString());
-                return dataId;
+                return Convert.ToDouble(resultHt["b"].ToString());
                 #endregion
 
             }
