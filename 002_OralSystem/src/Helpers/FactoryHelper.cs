@@ -137,10 +137,10 @@ namespace OralSystem.Helpers
         }
 
         /// <summary>
-        /// p is sent as the order code; the method returns that order's tooth items, or an empty
+        /// factoryEncode is sent as the order code; the method returns that order's tooth items, or an empty
         /// list on any failure.
         /// </summary>
-        public static ObservableCollection<FactoryDetailModel> GetDataListFromDB_Detail(string p)
+        public static ObservableCollection<FactoryDetailModel> GetDataListFromDB_Detail(string factoryEncode)
         {
             ObservableCollection<FactoryDetailModel> ocFactoryDetail = new ObservableCollection<FactoryDetailModel>();
             #region 从数据库获取信息
@@ -148,7 +148,7 @@ namespace OralSystem.Helpers
             {
                 RequestHelper.InitParamList();
                 RequestHelper.AddParamToList("Token", RequestHelper.Token);//验证
-                RequestHelper.AddParamToList("外加工编号", p);
+                RequestHelper.AddParamToList("外加工编号", factoryEncode);
                 string res = ReqAndResHelper.Request(RequestHelper.ChangeParamListToHashtable(), @"FactoryDetail/GetInfosDT");//请求
                 Hashtable ht = RequestHelper.StringToHashtable(res);//处理
                 if (ht["a"].ToString() == "1")
