@@ -26,17 +26,17 @@ namespace OralSystem.ValidationRules
         public override ValidationResult Validate(object value, 
             CultureInfo cultureInfo)
         {
-            double phoneNumber;
+            double number;
 
             // A value that is not a string throws on the cast. Parsing uses the current thread
             // culture, not the cultureInfo argument.
-            if (!double.TryParse((string)value, out phoneNumber))
+            if (!double.TryParse((string)value, out number))
             {
                 return new ValidationResult(false, "非数值.");
             }
 
             // Both bounds default to 0, so unless they are set only 0 passes.
-            if (phoneNumber < this.minNumber || phoneNumber > this.maxNumber)
+            if (number < this.minNumber || number > this.maxNumber)
             {
                 string message =
                     string.Format("数值必须在 {0} 和 {1}之间.", this.minNumber, this.maxNumber);

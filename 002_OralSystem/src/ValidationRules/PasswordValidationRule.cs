@@ -14,8 +14,8 @@ namespace OralSystem.ValidationRules
         {
             if (value != null && !string.IsNullOrEmpty(value.ToString().Trim()))
             {
-                Regex phoneFormatRegex = new Regex(@"^[a-zA-Z0-9]{6,20}$");
-                bool isMatch = phoneFormatRegex.IsMatch(value.ToString().Trim());
+                Regex passwordFormatRegex = new Regex(@"^[a-zA-Z0-9]{6,20}$");
+                bool isMatch = passwordFormatRegex.IsMatch(value.ToString().Trim());
 
                 if (!isMatch)
                 {
