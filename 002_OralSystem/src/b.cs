@@ -441,9 +441,9 @@ public static class b
         }
     }
 
-    public static string zz(object sql)
+    public static string zz(object value)
     {
-        if (sql == null || sql.ToString() == "")
+        if (value == null || value.ToString() == "")
         {
             return "";
         }
@@ -454,13 +454,13 @@ public static class b
             {
                 // Text that converts to decimal is reformatted with "G0" in the current culture.
                 // Anything else is returned as its own text, and null or empty gives empty.
-                sq = Convert.ToDecimal(sql).ToString("G0");
+                sq = Convert.ToDecimal(value).ToString("G0");
             }
             catch (Exception)
             {
                 try
                 {
-                    sq = Convert.ToString(sql);
+                    sq = Convert.ToString(value);
                 }
                 catch (Exception)
                 {

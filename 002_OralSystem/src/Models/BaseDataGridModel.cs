@@ -29,7 +29,7 @@ namespace OralSystem.Models
             set { _isChanged = value; }
         }
 
-        void bn(object sender, PropertyChangedEventArgs e)
+        void BaseDataGridModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             IsChanged = true;
         }

@@ -77,21 +77,18 @@ namespace OralSystem.Models
                 }
             }
         }
-        /// <summary>
-        /// The backing field is named _doctor but holds a doctor ID as a string.
-        /// </summary>
-        private string _doctor;
+        private string _doctorID;
         /// <summary>
         /// 医生ID
         /// </summary>
         public string DoctorID
         {
-            get { return _doctor; }
+            get { return _doctorID; }
             set
             {
-                if (_doctor != value)
+                if (_doctorID != value)
                 {
-                    _doctor = value;
+                    _doctorID = value;
                     RaisePropertyChanged("DoctorID");
                 }
             }
