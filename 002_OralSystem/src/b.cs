@@ -133,7 +133,7 @@ public static class b
     public static void a(CheckBox ck, object ss)
     {
         // Null leaves the box unchanged; any text other than "是" unchecks it.
-        if (ss != (object)null)
+        if (ss != null)
         {
             if (ss.ToString() == "是")
             {

@@ -96,7 +96,7 @@ namespace OralSystem.Models
             // notification fires.
             if (PatientHelper.CurrentTreatInfo != null && PatientHelper.CurrentTreatInfo.Patient != null && PatientHelper.CurrentTreatInfo.Patient.BaseInfo != null)
             {
-                patientEncode = Convert.ToDouble(PatientHelper.GetCurrentPatientID_double());
+                patientEncode = PatientHelper.GetCurrentPatientID_double();
             }
         }
     }

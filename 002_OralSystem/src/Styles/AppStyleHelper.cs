@@ -20,7 +20,7 @@ namespace OralSystem.Styles
         {
             // Each construction resets the shared TabItemHeight to 30, overwriting any value set
             // earlier by another instance.
-            TabItemHeight = Convert.ToDouble(30);
+            TabItemHeight = 30;
         }
 
         /// <summary>
