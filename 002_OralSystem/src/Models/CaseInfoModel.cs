@@ -88,10 +88,6 @@ namespace OralSystem.Models
         }
 
         private string _description;
-        /// <summary>
-        /// Has no header comment, unlike its neighbours. It stores and notifies like the other text
-        /// fields.
-        /// </summary>
         public string Description
         {
             get { return _description; }
