@@ -150,12 +150,12 @@ namespace OralSystem.Views
 
         private void 设置_Click(object sender, RoutedEventArgs e)
         {
-            MainWindowVM b = new MainWindowVM();
+            MainWindowVM root = new MainWindowVM();
 
-            G061 w = new G061();
-            w.lx = "职务";
-            w.DataContext = b;
-            if (w.ShowDialog() == false)
+            G061 g = new G061();
+            g.lx = "职务";
+            g.DataContext = root;
+            if (g.ShowDialog() == false)
             {
                 cha();
             }
