@@ -101,12 +101,12 @@ namespace OralSystem.Views
 
         private bool ValidatePassword()
         {
-            bool flag = false;
+            bool isRight = false;
             if (this.passwordTB_reg.Password == this.passwordTB_reg2.Password)
-                flag = true;
+                isRight = true;
             else
                 AppPromptHelper.Prompt("两次密码不一致！");
-            return flag;
+            return isRight;
         }
 
         private void SetSecordCount(int _secordCount)
@@ -126,14 +126,14 @@ namespace OralSystem.Views
 
         private bool CheckNullValue()
         {
-            bool flag = true;
+            bool isComplete = true;
             if (string.IsNullOrEmpty(this.account_regTB.Text.Trim()) ||
                 string.IsNullOrEmpty(this.passwordTB_reg.Password.Trim()))
             {
                 AppPromptHelper.Prompt("信息不完整，请完善信息！");
-                flag = false;
+                isComplete = false;
             }
-            return flag;
+            return isComplete;
         }
 
         /// <summary>
