@@ -26,8 +26,8 @@ namespace OralSystem.Views
         {
             if (e.OriginalSource is Button)
             {
-                object flag = (e.OriginalSource as Button).Tag;
-                if (flag == null)
+                object tag = (e.OriginalSource as Button).Tag;
+                if (tag == null)
                 {
                     SelectedCalendarMode = CalendarMode.Month;
                     calendar.DisplayMode = CalendarMode.Month;
