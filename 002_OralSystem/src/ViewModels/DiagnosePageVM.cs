@@ -52,7 +52,7 @@ namespace OralSystem.ViewModels
         {
             try
             {
-                ObservableCollection<DisposalInfoVM> com = new ObservableCollection<DisposalInfoVM>();
+                ObservableCollection<DisposalInfoVM> groupVMList = new ObservableCollection<DisposalInfoVM>();
 
                 ObservableCollection<DisposalRecordModel> lstAll = DisposalRecordHelper.GetDataListFromDB_All(startTime, endTime, patientName, doctortID);
                 // Records are sorted newest first and grouped by the first ten characters of the
@@ -61,26 +61,26 @@ namespace OralSystem.ViewModels
                 // characters long.
                 var dateGroup = lstAll.OrderByDescending(d => { return d.DisposalDateTimeStr; }).GroupBy(p => p.DisposalDateTimeStr.Substring(0, 10) + "  " + p.PatientEncode);
 
-                foreach (var funcAlarm in dateGroup)
+                foreach (var recordGroup in dateGroup)
                 {
-                    DisposalInfoVM obj1 = new DisposalInfoVM();
-                    obj1.IsEnable = false;
+                    DisposalInfoVM groupVM = new DisposalInfoVM();
+                    groupVM.IsEnable = false;
                     // The group header shows the date, doctor, treatment time and name taken from
                     // the first record in the group, which is the newest.
-                    obj1.DateTimeStr = funcAlarm.First().DisposalDateTimeStr.Substring(0, 10);
-                    obj1.SelectDoctor = funcAlarm.First().Doctor;
-                    obj1.TreatTime = funcAlarm.First().TreatTime;
-                    obj1.PatientName = funcAlarm.First().PatientName;
+                    groupVM.DateTimeStr = recordGroup.First().DisposalDateTimeStr.Substring(0, 10);
+                    groupVM.SelectDoctor = recordGroup.First().Doctor;
+                    groupVM.TreatTime = recordGroup.First().TreatTime;
+                    groupVM.PatientName = recordGroup.First().PatientName;
                     ObservableCollection<DisposalRecordModel> cbList = new ObservableCollection<DisposalRecordModel>();
-                    foreach (DisposalRecordModel item in funcAlarm)
+                    foreach (DisposalRecordModel item in recordGroup)
                     {
                         cbList.Add(item);
                     }
-                    obj1.DisposalInfoList = cbList;
-                    com.Add(obj1);
+                    groupVM.DisposalInfoList = cbList;
+                    groupVMList.Add(groupVM);
                 }
 
-                return com;
+                return groupVMList;
             }
             catch (Exception ex)
             {
