@@ -231,8 +231,6 @@ namespace OralSystem.ViewModels
                         return false;
                     }
 
-                    // The amount actually received may not exceed the total due, e.g. due 200
-                    // allows received up to 200.
                     if (UsePrecharge != null && UsePrecharge.Expense < 0)
                     {
                         AppPromptHelper.Prompt("扣减预交款不能小于0");
@@ -240,6 +238,8 @@ namespace OralSystem.ViewModels
                     }
                 }
 
+                // The amount actually received may not exceed the total due, e.g. due 200
+                // allows received up to 200.
                 if (SelectChargeModel.TotalPay > SelectChargeModel.FinallyShouldPay)
                 {
                     AppPromptHelper.Prompt("本次实收不能大于合计应收金额");
