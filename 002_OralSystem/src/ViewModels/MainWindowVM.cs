@@ -64,7 +64,7 @@ namespace OralSystem.ViewModels
                         // Without the reservation permission the tab shows nothing.
                         if (AuthorityHelper.ValidateAuthority("查看所有的预约信息"))
                         {
-                            Content = new ReservationRootVM_zenritor();
+                            Content = new ReservationRootVM();
                         }
                         else
                         {

@@ -12,7 +12,7 @@ namespace OralSystem.ViewModels
     /// <summary>
     /// Reservation list page, filtered by date range, doctor and appointment type.
     /// </summary>
-    class ReservationRootVM_zenritor : BaseSatisticsVM 
+    class ReservationRootVM : BaseSatisticsVM 
     {
 
         public ObservableCollection<Reservation_Model> ReservationList
@@ -67,7 +67,7 @@ namespace OralSystem.ViewModels
            
        };//预约事件
 
-        public ReservationRootVM_zenritor()
+        public ReservationRootVM()
         {
             InitDoctorList();
             // The filters start on the lists' own "全部" entries, so the ComboBoxes show them.
