@@ -144,7 +144,7 @@ namespace OralSystem.ViewModels
         {
             // Selection is tracked by the CanExcute flag on items, not by the tree's selected
             // item; the first flagged item wins and null means nothing is selected.
-            return this.Reservation_ModelList.FirstOrDefault(p => p.CanExcute == true) as Reservation_Model;
+            return this.Reservation_ModelList.FirstOrDefault(p => p.CanExcute == true);
         }
         #endregion
     }
