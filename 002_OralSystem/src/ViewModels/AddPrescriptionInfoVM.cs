@@ -101,7 +101,7 @@ namespace OralSystem.ViewModels
 
         }
 
-        private double SetTotalPrice(ObservableCollection<PrescriptionDetailModel> DetailList)
+        private double GetTotalPrice(ObservableCollection<PrescriptionDetailModel> DetailList)
         {
             double result = 0;
             if (DetailList != null && DetailList.Count > 0)
@@ -186,7 +186,7 @@ namespace OralSystem.ViewModels
             {
                 if (MedicineModellList_add.Count > 0 && CurrentPrescriptionInfoModel != null)
                 {
-                    CurrentPrescriptionInfoModel.TotalPrice = SetTotalPrice(MedicineModellList_add);
+                    CurrentPrescriptionInfoModel.TotalPrice = GetTotalPrice(MedicineModellList_add);
                     CurrentPrescriptionInfoModel.PrescriptionDatetimeStr = PatientHelper.GetTreatDateAndNowTime();
                     double PrescriptionID = PrescriptionHelper.InsertOrUpdata_Info(CurrentPrescriptionInfoModel);
                     if (PrescriptionID > 0)

@@ -102,7 +102,7 @@ namespace OralSystem.ViewModels
         /// <summary>
         /// 显示处方总金额
         /// </summary>
-        private double SetTotalPrice(ObservableCollection<PrescriptionDetailModel> DetailList)
+        private double GetTotalPrice(ObservableCollection<PrescriptionDetailModel> DetailList)
         {
             // Sums each row's TotalPrice. A null or empty list gives 0.
             double TotalPrice = 0;
@@ -233,7 +233,7 @@ namespace OralSystem.ViewModels
                 if (MedicineModellList_add.Count>0)
                 {
                     //保存处方信息
-                    CurrentPrescriptionInfoModel.TotalPrice = SetTotalPrice(MedicineModellList_add);
+                    CurrentPrescriptionInfoModel.TotalPrice = GetTotalPrice(MedicineModellList_add);
                     // The header is saved first so PrescriptionID is available for the detail rows
                     // below; the lines are replaced only when the header was saved.
                     bool saved = PrescriptionHelper.InsertOrUpdata_Info(CurrentPrescriptionInfoModel) > 0;
